@@ -1,0 +1,99 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Looks up strings from a tab-separated resource with Russian and a fallback column.
+/// </summary>
+public static class Localizator
+{
+	public class Trans
+	{
+		public string code;
+		public string[] val;
+		public Trans( string _code, string[] _val )
+		{
+			code = _code;
+			val = _val;
+		}
+	}
+
+	/// <summary>
+	/// Starts empty so a missing resource leaves lookups returning their keys.
+	/// </summary>
+	public static Trans[] translations = new Trans[0];
+
+	private static List<string> keys = new List<string>();
+	static Localizator( )
+	{
+		ParseTranslations();
+	}
+
+	public static SystemLanguage GetLanguage( )
+	{
+		return Application.systemLanguage;
+	}
+	
+	public static string s( string s )
+	{
+		for( int i = 0; i < translations.Length; ++i )
+		{
+			if( translations[i].code == s )
+			{
+				// Russian system language uses val[0]; every other language uses val[1].
+				if( GetLanguage( ) == SystemLanguage.Russian )
+				{
+					return translations[i].val[0];
+				}
+				return translations[i].val[1];
+			}
+		}
+		// Each missing key is warned about once and stored for LogErrors; the key itself is
+		// returned.
+		if( !keys.Contains( s ) )
+		{
+			keys.Add( s );
+			Debug.LogWarning("MISSING TRANSLATION: " + s);
+		}
+		return s;
+	}
+
+	public static void LogErrors( )
+	{
+		Debug.Log(string.Join("\n", keys.ToArray()));
+	}
+
+	public static void ParseTranslations( )
+	{
+		// Reparsing appends to the existing table, so a key found earlier keeps winning lookups.
+		keys.Clear();
+		TextAsset txt = Resources.Load<TextAsset > ("Data/translations");
+
+		if(txt != null)
+		{
+			List<Trans> l = new List<Trans>();
+			
+			if( translations != null )
+			{
+				l.AddRange( translations );
+			}
+
+			string[] L = txt.text.Split('\n');
+			
+			foreach( string asdf in L )
+			{
+				string[] pair = asdf.Trim().Split('\t');
+				// Lines with fewer than three tab-separated columns are skipped.
+				if(pair.Length > 2)
+				{
+					// Column 2 is stored first as the Russian text and column 1 second; quotes are
+					// removed and <br> becomes a newline.
+					l.Add( new Trans( pair[0].Trim().Replace("\"", string.Empty), new string[]{ pair[2].Trim().Replace("\"", string.Empty).Replace("<br>","\n"),
+						pair[1].Trim().Replace("\"", string.Empty).Replace("<br>","\n")} ));
+				}
+			}
+			
+			translations = l.ToArray();
+		}
+
+	}
+}
