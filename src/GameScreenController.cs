@@ -7,9 +7,7 @@ using Dordevel.UI;
 #if UNITY_IOS
 using UnityEngine.Purchasing;
 #endif
-using Dordevel;
 using Dordevel.Advertisement;
-using Boomlagoon.JSON;
 
 
 public class GameScreenController : IScreenController, IPointerDownHandler, IPointerUpHandler
@@ -233,6 +231,8 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
         if (GameController.instance.PlayerControl != null) {
             healthSlider.SetMaxValue(PlayerInfo.GetPlane().health);
             MessageBus.Send(MessageBus.Params.playerHealth, GameController.instance.PlayerControl.health);
+            foreach (var plane in FindObjectsOfType<PlaneController>())
+                if (plane.TeamId != GameController.instance.PlayerControl.TeamId) Instantiate(pointerPrefab, pointers).GetComponent<EnemyPointer>().target = plane.transform;
         }
         MenuController.instance.aimMessage.Reset();
     }

@@ -208,7 +208,7 @@ public class OfflineServerEmulator : MonoBehaviour {
 			if (plane.TeamID == bullet.TeamID) continue;
 			Vector2 dist = bullet.Position - plane.Position;
 			if ((dist.x * dist.x + dist.y * dist.y) < _planeKvadDist) {
-				Vector2 normDist = new Vector2(dist.x * plane.Velocity.x - dist.y * plane.Velocity.y,
+				Vector2 normDist = new Vector2(dist.x * plane.Velocity.x + dist.y * plane.Velocity.y,
 											   dist.x * plane.Velocity.y - dist.y * plane.Velocity.x);
 				if (normDist.x > -planeSize.x && normDist.x < planeSize.x &&
 					normDist.y > -planeSize.y && normDist.y < planeSize.y) {

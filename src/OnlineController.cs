@@ -10,6 +10,8 @@ using System.Collections;
 public class OnlineController : MonoBehaviour, IGameMessageHandler {
 	public GameController GameController;
 	public WaitPanel WaitPanel;
+	[SerializeField] string serverHost = "remote.game-server.example";
+	[SerializeField] int serverPort = 9876;
 
 	private IGameController _serverManager;
 	private IMessageSender _messageSender;
@@ -47,7 +49,7 @@ public class OnlineController : MonoBehaviour, IGameMessageHandler {
 		}
 		_serverManager = gameObject.AddComponent<NetworkManager>();
 		_messageSender = _serverManager as IMessageSender;
-		NetworkConfig config = new NetworkConfig("remote.game-server.example", 9876);
+		NetworkConfig config = new NetworkConfig(serverHost, serverPort);
 		// A fresh id is made on each attempt, so a reconnect joins as a new player.
 		GameController.PlayerID = Guid.NewGuid().ToString();
 		NetworkUser user = new NetworkUser(GameController.PlayerID, GameController.Nickname);

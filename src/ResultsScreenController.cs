@@ -115,7 +115,7 @@ public class ResultsScreenController : IScreenController
 		PlayerInfo.Add (PlayerInfo.Param.Experience, m_MissionExperience);
 
 		// Experience before this match, so the bar can animate up from it to the new total.
-		m_CurrentExperience = PlayerInfo.Get (PlayerInfo.Param.Experience) - m_KillExperience - m_MissionExperience;
+		m_CurrentExperience = (long)PlayerInfo.Get (PlayerInfo.Param.Experience) - m_KillExperience - m_MissionExperience;
 
 		PlayerLevels.LevelInfo levelBefore = PlayerLevels.GetLevel (m_CurrentExperience);
 		PlayerLevels.LevelInfo levelAfter = PlayerLevels.GetLevel (PlayerInfo.Get (PlayerInfo.Param.Experience));

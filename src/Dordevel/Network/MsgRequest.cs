@@ -98,7 +98,7 @@ namespace Dordevel.Network {
 		}
 	}
 
-	[ProtoContract]
+	[ProtoContract(SkipConstructor = true)]
 	public class GameRequestMessage : RequestMessage {
 		public enum Type {
 			gameStatus,
@@ -173,7 +173,7 @@ namespace Dordevel.Network {
 		}
 	}
 
-	[ProtoContract]
+	[ProtoContract(SkipConstructor = true)]
 	public class LoginRequestMessage : RequestMessage {
 		public enum Type {
 			ping,

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace Dordevel.Network {
 
-	[ProtoContract]
+	[ProtoContract(SkipConstructor = true)]
 	public class RoomRequestMessage : RequestMessage {
 		
 		public enum Type {

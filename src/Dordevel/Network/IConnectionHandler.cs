@@ -1,0 +1,7 @@
+namespace Dordevel.Network {
+	public interface IConnectionHandler {
+		void OnConnected();
+		void OnDisconnected();
+		void OnBecomeOffline();
+	}
+}

@@ -1,0 +1,6 @@
+namespace Dordevel.Network {
+	public interface IGameConfig {
+		string GetGameId();
+		int GetVersion();
+	}
+}

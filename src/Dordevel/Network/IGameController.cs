@@ -1,0 +1,7 @@
+namespace Dordevel.Network {
+	public interface IGameController {
+		void Connect(INetworkConfig networkConfig, INetworkUser user, IGameConfig gameConfig, IGameMessageHandler gameMessageHandler);
+		void FindRoom();
+		void Close();
+	}
+}

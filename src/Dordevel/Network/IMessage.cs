@@ -1,0 +1,5 @@
+namespace Dordevel.Network {
+	public interface IMessage {
+		IMessage GetWrappedMessage();
+	}
+}

@@ -1,0 +1,5 @@
+namespace Dordevel.Network {
+	public interface IMessageProcessor {
+		void ProcessMessage(IMessage message);
+	}
+}

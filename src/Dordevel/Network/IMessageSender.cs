@@ -1,0 +1,6 @@
+namespace Dordevel.Network {
+	public interface IMessageSender {
+		void SendMessage(BaseRequestMessage message);
+		IMessageFactory GetMessageFactory();
+	}
+}

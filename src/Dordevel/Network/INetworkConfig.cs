@@ -1,0 +1,6 @@
+namespace Dordevel.Network {
+	public interface INetworkConfig {
+		string GetHost();
+		int GetPort();
+	}
+}

@@ -1,0 +1,6 @@
+namespace Dordevel.Network {
+	public interface INetworkUser {
+		string GetId();
+		string GetNickname();
+	}
+}

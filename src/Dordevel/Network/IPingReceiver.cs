@@ -1,0 +1,5 @@
+namespace Dordevel.Network {
+	public interface IPingReceiver {
+		void OnPingReceived();
+	}
+}
