@@ -76,7 +76,7 @@ static class GameScene
 
 		menu.aimMessage = Ui<AimMessageController>("AimMessage", canvas);
 		Size(menu.aimMessage, 800, 80);
-		Size(Ui("iconHolder", menu.aimMessage.transform), 80, 80);
+		Size(Ui("iconHolder", menu.aimMessage.transform).transform, 80, 80);
 		menu.aimMessage.icon = Img("icon", menu.aimMessage.transform.GetChild(0));
 		menu.aimMessage.message = Label("message", menu.aimMessage.transform);
 
@@ -151,7 +151,7 @@ static class GameScene
 		var button = control.FireButton.gameObject.AddComponent<ScreenButton>();
 		button.buttonId = 1;
 		button.NormalColor = Color.white;
-		button.PressedColor = Color.gray;
+		button.PressedColor = new Color(0.5f, 0.5f, 0.5f);
 		control.LockFire = Ui<LockFire>("LockFire", t);
 		control.LockFire.slider = Img("slider", control.LockFire.transform, "lock_slider");
 		control.LockFire.LockedPosition = Ui("LockedPosition", control.LockFire.transform);

@@ -260,7 +260,7 @@ public class Host
 		foreach (GameObject go in Active())
 			foreach (Component c in go.GetComponents<Component>())
 			{
-				if (c is Behaviour b && !b.enabled) continue;
+				if (c is Behaviour b && !b.enabled || c is Image i && i.sprite == null) continue;
 				string shown = c is Text text ? text.text : c is InputField field ? field.text : c is TextMesh mesh ? mesh.text : c is Image image ? Sprite(image) : null;
 				if (shown != null) Console.WriteLine(Path(go.transform) + ": " + shown.Replace("\n", "\\n"));
 			}
@@ -269,7 +269,7 @@ public class Host
 
 	static string Sprite(Image image)
 	{
-		return (image.sprite != null ? image.sprite.name : "none") + (image.fillAmount < 1f ? " " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "");
+		return image.sprite.name + (image.fillAmount < 1f ? " " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "");
 	}
 
 	static string Path(Transform t)

@@ -29,17 +29,16 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
+        Rect m_Rect;
         Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        float m_PixelsPerUnit = 100f;
 
         Sprite() { }
 
-        /// <summary>pivot is relative to rect (0..1), as in the engine.</summary>
+        /// <summary>pivot is relative to rect (0..1), as in the engine; a placeholder sprite (Resources) has size 0.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, m_Pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { m_Rect = rect, m_Pivot = pivot, m_PixelsPerUnit = pixelsPerUnit };
         }
 
         /// <summary>In the sprite's own units, around its pivot.</summary>
@@ -47,7 +46,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
+                Vector3 size = new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f);
                 return new Bounds(new Vector3((0.5f - m_Pivot.x) * size.x, (0.5f - m_Pivot.y) * size.y, 0f), size);
             }
         }

@@ -30,7 +30,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public int pointerId;
         public Vector2 position;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }

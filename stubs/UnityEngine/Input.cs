@@ -5,13 +5,10 @@ namespace UnityEngine
 {
     public enum KeyCode { None = 0, Escape = 27 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -25,7 +22,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && s_MousePressed; }
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.TryGetValue(key, out int frame) && frame == Time.frameCount; }
 
         // Host-facing.

@@ -10,7 +10,5 @@ namespace UnityEngine
 
         /// <summary>A float in [min, max]: both ends included.</summary>
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
     }
 }

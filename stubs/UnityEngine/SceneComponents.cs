@@ -59,12 +59,6 @@ namespace UnityEngine
             Vector3 d = position - transform.position;
             return new Vector3(d.x / (2f * orthographicSize * aspect) * Screen.width + Screen.width / 2f, d.y / (2f * orthographicSize) * Screen.height + Screen.height / 2f, d.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (position.x - Screen.width / 2f) / Screen.width * 2f * orthographicSize * aspect, c.y + (position.y - Screen.height / 2f) / Screen.height * 2f * orthographicSize, c.z + position.z);
-        }
     }
 
     public class Animator : Behaviour

@@ -10,7 +10,6 @@ namespace UnityEngine.SocialPlatforms
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
         string userName { get; }
-        string id { get; }
     }
 
     public interface ISocialPlatform
@@ -27,7 +26,6 @@ namespace UnityEngine.SocialPlatforms
         {
             public bool authenticated { get; private set; }
             public string userName { get { return "Local User"; } }
-            public string id { get { return "0"; } }
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         }
 

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_Listeners.ToArray()) a(); }
     }
 }
@@ -40,33 +39,25 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    /// <summary>A click (OnPointerClick, sent by the host) invokes onClick while the button is interactable and enabled.</summary>
+    /// <summary>A click (OnPointerClick, sent by the host) invokes onClick while the button is active and enabled.</summary>
     public class Button : MonoBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
 
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
-    /// <summary>A click selects and focuses the field; the host types by setting text of the focused field.</summary>
+    /// <summary>A click selects the field; the host types by setting text of the selected field.</summary>
     public class InputField : MonoBehaviour, IPointerClickHandler
     {
         public string text = "";
-        bool m_Focused;
 
-        public bool isFocused { get { return m_Focused && EventSystem.current.currentSelectedGameObject == gameObject; } }
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            m_Focused = true;
-        }
+        public void OnPointerClick(PointerEventData eventData) { EventSystem.current.SetSelectedGameObject(gameObject, eventData); }
     }
 
     public class ScrollRect : MonoBehaviour

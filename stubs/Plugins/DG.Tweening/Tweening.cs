@@ -21,8 +21,13 @@ namespace DG.Tweening
         {
             if (m_Killed) return 0;
             if (m_Target is UnityEngine.Object o && o == null) { m_Killed = true; return 0; }
-            float wait = Math.Min(dt, m_Delay - m_Waited);
-            if (wait > 0) { m_Waited += wait; dt -= wait; if (m_Waited < m_Delay) return -1; }
+            float rest = m_Delay - m_Waited;
+            if (rest > 0)
+            {
+                if (dt < rest) { m_Waited += dt; return -1; }
+                m_Waited = m_Delay;
+                dt -= rest;
+            }
             if (!m_Started) { m_Started = true; Begin(); }
             float left = Advance(dt);
             if (left < 0) return -1;
@@ -42,7 +47,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>A tween of one value from a start (taken when it starts, unless changed) to an end value.</summary>
+    /// <summary>A tween of one value to an end value, from the value it finds when it starts or from a start value set at once.</summary>
     public abstract class Tweener : Tween
     {
         public abstract Tweener ChangeStartValue(object newStartValue, float newDuration = -1);
@@ -68,7 +73,7 @@ namespace DG.Tweening
             m_From = (T)newStartValue;
             m_FromSet = true;
             if (newDuration >= 0) m_Duration = newDuration;
-            if (m_Started) m_Set(m_From);
+            m_Set(m_From);
             return this;
         }
 
