@@ -207,8 +207,7 @@ static class GameScene
 		s.title = Label("title", t, "main_menu", LocalizeText.Style.Uppercase);
 		s.nickname = Label("nickname", t);
 		Btn("ChangeNickname", t, null, "edit");
-		var coins = Label("coins", t);
-		coins.gameObject.AddComponent<PlayerInfoText>().param = PlayerInfo.Param.Coins;
+		Text coins = Coins(t).GetComponent<Text>();
 		Set(Img("coinIcon", t, "coin").gameObject.AddComponent<FollowText>(), "text", coins);
 		Label("level", t).gameObject.AddComponent<PlayerInfoLevel>().param = PlayerInfo.Param.Experience;
 		s.expSlider = Img("expSlider", t, "exp_bar").gameObject.AddComponent<PlayerInfoSlider>();
@@ -302,7 +301,7 @@ static class GameScene
 		var s = Off(Ui<ShopScreenController>("ShopScreen", canvas));
 		Transform t = s.transform;
 		s.Title = Label("Title", t);
-		s.coins = Label("coins", t).gameObject.AddComponent<Counter>();
+		s.coins = Coins(t);
 		s.tabs = new[] { "bodies", "tails", "wings", "engines", "engineCovers" }.Select(key => (RectTransform)Btn("tab_" + key, t, key).transform).ToArray();
 		s.shopList = Ui<ShopListController>("shopList", t);
 		Scroll(s.shopList.transform);
@@ -321,7 +320,7 @@ static class GameScene
 	{
 		var s = Off(Ui<ShopMoneyScreenController>("ShopMoneyScreen", canvas));
 		Label("title", s.transform, "coin_shop", LocalizeText.Style.Uppercase);
-		s.coins = Label("coins", s.transform).gameObject.AddComponent<Counter>();
+		s.coins = Coins(s.transform);
 		s.shopList = Ui<ShopMoneyListController>("shopList", s.transform);
 		Scroll(s.shopList.transform);
 		Btn("Back", s.transform, "back");
@@ -350,6 +349,14 @@ static class GameScene
 		w.closeButton = Btn("HideWindow", p, null, "close").gameObject;
 		w.timer = Label("timer", p);
 		return w;
+	}
+
+	/// <summary>The player's coins, counted to each new value.</summary>
+	static Counter Coins(Transform parent)
+	{
+		var coins = Label("coins", parent).gameObject.AddComponent<Counter>();
+		coins.gameObject.AddComponent<PlayerInfoText>().param = PlayerInfo.Param.Coins;
+		return coins;
 	}
 
 	static PlanePreviewController Preview(Transform parent)

@@ -11,8 +11,7 @@ namespace UnityEngine
         public int height { get; private set; }
 
         Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
 
         /// <summary>Takes the size of a PNG from its IHDR chunk; false (size unchanged) when the bytes are not a PNG.</summary>
         public bool LoadImage(byte[] data)

@@ -79,14 +79,15 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, includeInactive, found);
+            Collect(this, includeInactive, found, true);
             return found.ToArray();
         }
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
+        /// <summary>The object searched is always included; its descendants only when active, unless asked.</summary>
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> found, bool self)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!self && !includeInactive && !go.activeInHierarchy) return;
             foreach (Component c in go.m_Components) if (c is T t && !c.m_Destroyed) found.Add(t);
-            foreach (Transform child in go.m_Transform.m_Children) Collect(child.gameObject, includeInactive, found);
+            foreach (Transform child in go.m_Transform.m_Children) Collect(child.gameObject, includeInactive, found, false);
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false)
