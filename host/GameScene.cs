@@ -96,7 +96,7 @@ static class GameScene
 		cam.gameObject.AddComponent<CameraController>().cam = cam;
 	}
 
-	/// <summary>Two maps a little larger than the emulator's world, each with parallax layers.</summary>
+	/// <summary>Two maps a little larger than the emulator's world, each with parallax layers as wide as the map.</summary>
 	static void Maps()
 	{
 		var maps = Obj("MapController", null).AddComponent<MapController>();
@@ -105,9 +105,11 @@ static class GameScene
 			map.bounds = new Rect(-14f, -5.5f, 28f, 14f);
 			foreach (var layer in new[] { ("sky", 10f), ("hills", 4f), ("clouds", 2f) })
 			{
+				var sprite = Sprite.Create(null, new Rect(0f, 0f, 2800f, 1400f), new Vector2(0.5f, 0.5f));
+				sprite.name = theme + "_" + layer.Item1;
 				var go = Obj(layer.Item1, map.transform, typeof(SpriteRenderer));
-				go.GetComponent<SpriteRenderer>().sprite = Art(theme + "_" + layer.Item1);
-				Obj("tile", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = Art(theme + "_" + layer.Item1);
+				go.GetComponent<SpriteRenderer>().sprite = sprite;
+				Obj("tile", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = sprite;
 				go.AddComponent<LevelLayerController>().farDistance = layer.Item2;
 			}
 			return map;

@@ -42,20 +42,18 @@ public class Host
 	/// <summary>Starts afresh: the loading scene, then frames until the Game scene runs.</summary>
 	public string Start()
 	{
-		return Capture(() => {
+		string output = Capture(() => {
 			EngineLoop.Reset();
 			Prefabs.Register();
 			EngineLoop.RegisterScene("Loading", GameScene.Loading);
 			EngineLoop.RegisterScene("Game", GameScene.Game);
 			EngineLoop.LoadScene("Loading");
-			for (int i = 0; Object.FindObjectOfType<MenuController>() == null; i++)
-			{
-				if (i == 500) throw new InvalidOperationException("the Game scene did not load");
-				EngineLoop.RunFrame();
-			}
+			for (int i = 0; i < 100 && Object.FindObjectOfType<MenuController>() == null; i++) EngineLoop.RunFrame();
 			EngineLoop.RunFrame();
 			EngineLoop.RunFrame();
 		});
+		if (Object.FindObjectOfType<MenuController>() == null) throw new InvalidOperationException("the Game scene did not load:\n" + output);
+		return output;
 	}
 
 	/// <summary>One frame, paced when Paced is set.</summary>
@@ -89,9 +87,13 @@ public class Host
 		{
 			action();
 		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+		}
 		catch (Exception e)
 		{
-			Console.WriteLine("error: " + ((e as TargetInvocationException)?.InnerException ?? e));
+			Console.WriteLine("error: " + e.Message);
 		}
 		finally
 		{

@@ -50,6 +50,7 @@ static class Prefabs
 		plane.NameField = Obj("NameField", t, typeof(MeshRenderer)).AddComponent<TextMesh>();
 		plane.gunPosition = Obj("gunPosition", t).transform;
 		plane.gunPosition.localPosition = new Vector3(0.6f, 0f, 0f);
+		plane.gameObject.AddComponent<PlaneFalling>();
 		var visual = plane.gameObject.AddComponent<PlaneVisual>();
 		visual.propeller = Sprite2D("propeller", t).gameObject.AddComponent<Propeller>();
 		visual.targetLock = Off(Sprite2D("targetLock", t, "target_lock").gameObject);

@@ -61,6 +61,7 @@ public class GameController : MonoBehaviour
         MapController.instance.StartGame();
         PlayerCount = 0;
         PlaneFactory.instance.RefreshPlanes(players);
+        _lastDataUpdate = DateTime.Now;
         // PlayerID must already be set and present in players, because the lines below read
         // PlayerControl.Velocity.
         PlayerControl = PlaneFactory.instance.GetPlane(PlayerID);

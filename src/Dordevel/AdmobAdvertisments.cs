@@ -7,7 +7,7 @@ namespace Dordevel.Advertisement {
     /// An interstitial from GoogleMobileAds, loaded at start and again after each one is closed.
     /// </summary>
     public class AdmobAdvertisments : MonoBehaviour {
-        public string adUnitId = "interstitial";
+        public string adUnitId = "menu";
 
         private InterstitialAd m_Interstitial;
 
