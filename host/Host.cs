@@ -42,6 +42,8 @@ public class Host
 	/// <summary>Starts afresh: the loading scene, then frames until the Game scene runs.</summary>
 	public string Start()
 	{
+		m_Stopped = false;
+		m_Fingers.Clear();
 		string output = Capture(() => {
 			EngineLoop.Reset();
 			Prefabs.Register();
@@ -59,7 +61,7 @@ public class Host
 	/// <summary>One frame, paced when Paced is set.</summary>
 	public void RunFrame()
 	{
-		EngineLoop.Run(EngineLoop.FrameSeconds);
+		EngineLoop.RunFrame();
 	}
 
 	/// <summary>Carries out one command line; a command of input is followed by one frame.</summary>

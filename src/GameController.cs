@@ -190,7 +190,6 @@ public class GameController : MonoBehaviour
     public void RefreshData(PlaneData[] players, BulletData[] bullets, float time)
     {
         SetTime(time);
-        if (!_gameOn) return;
         PlaneFactory.instance.RefreshPlanes(players);
         if (_waitVelocity.Wait)
         {

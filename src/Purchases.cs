@@ -48,7 +48,8 @@ public static class Purchases
 
 		public void SetPrice(string text)
 		{
-			priceStr = text;
+			// The store may know no price for an offer; the shown one stays then.
+			if (!string.IsNullOrEmpty(text)) priceStr = text;
 		}
 	}
 
