@@ -110,8 +110,8 @@ public class MenuController : MonoBehaviour
 			}
 		}
 		if (id >= 0 && id < screens.Length) {
-			screens [id].Show ();
 			currentScreen = id;
+			screens [id].Show ();
 		} else if (screens.Length > 0) {
 			screens [0].Hide ();
 			currentScreen = 0;
