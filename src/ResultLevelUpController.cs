@@ -66,7 +66,7 @@ public class ResultLevelUpController : MonoBehaviour
 		// Each item overwrites the shared labels, so after the loop they show the last level's
 		// values.
 		Level.text = levelInfo.level.ToString();
-		Rank.text = levelInfo.title.ToUpper();
+		Rank.text = Localizator.s(levelInfo.title).ToUpper();
 
 		// A reward is either coins or a shop item; coins take precedence when both are set.
 		if (levelInfo.money > 0)

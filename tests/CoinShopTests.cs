@@ -20,5 +20,7 @@ public class CoinShopTests : GameTest
 		o.WriteLine(Stack());
 		Run("tap MenuScreenController.ButtonShop");
 		o.WriteLine(Stack());
+		o.WriteLine(Run("key Escape"));
+		o.WriteLine(Stack());
 	}
 }

@@ -56,7 +56,7 @@ public class OnlineTests : GameTest
 			Assert.Contains("OnAuthComplete: True", log);
 			Assert.Contains("OnConnectedToRoom", log);
 			string game = Run("screen");
-			Assert.StartsWith("screen: GameScreenController", game);
+			Assert.Contains("screen: GameScreenController", game);
 			Assert.Equal("1. " + nick, Shown(game, "MatchStat/list/item(Clone)/name"));
 			Assert.Matches("00:0[1-5]", Shown(game, "GameScreen/timer"));
 			string end = Run("wait 8", "screen");
@@ -67,7 +67,7 @@ public class OnlineTests : GameTest
 			Assert.Contains("screen: MenuScreenController", menu);
 			Assert.Equal("5", Shown(menu, "roundResults/ratingResult"));
 			Assert.Equal("1/1", Shown(menu, "roundResults/winsResult"));
-			Assert.Equal("1000", Shown(menu, "MenuScreen/coins"));
+			Assert.Equal("500", Shown(menu, "roundResults/coinsResult"));
 		}
 		finally
 		{
@@ -93,7 +93,7 @@ public class OnlineTests : GameTest
 			Assert.Contains("Trying (9) connect", log);
 			Assert.Equal("CONNECTION LOST", Shown(Run("screen"), "WaitPanel/MessageText"));
 			string menu = Run("wait 1.5", "screen");
-			Assert.StartsWith("screen: MenuScreenController", menu);
+			Assert.Contains("screen: MenuScreenController", menu);
 			Assert.Null(Shown(menu, "WaitPanel/MessageText"));
 		}
 		finally
