@@ -57,7 +57,7 @@ public class DailyBonusTests : GameTest
 		Assert.False(Owned("tail_08"));
 	}
 
-	[Fact] // 25 h after the claim day 2 is due: the message panel shows, and its prize is given.
+	[Fact] // 25 h after the claim day 2 is due: the message panel shows, its prize is given, day 3's is next.
 	public void ADayAfterTheClaimTheSecondDayIsDue()
 	{
 		ClaimFirstDay();
@@ -72,9 +72,10 @@ public class DailyBonusTests : GameTest
 		Assert.Equal("today", Shown(screen, "day2/today"));
 		Assert.Equal("+500", Shown(screen, "day1/label"));
 
-		screen = Run("tap DailyBonusController.PickUp", "wait 1.5", "screen");
+		screen = Run("tap DailyBonusController.PickUp", "wait 1.5", "tap MenuScreenController.ButtonDailyBonus", "screen");
 		Assert.True(Owned("tail_08"));
 		Assert.Null(Shown(screen, "DailyBonusMessage/panel/text"));
+		Assert.Equal("Tomorrow's prize: Golden wings", Shown(screen, Panel + "title"));
 	}
 
 	[Fact] // Two days without a claim start over at day 1, whose cowling is owned: its coins are given.

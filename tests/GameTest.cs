@@ -25,6 +25,8 @@ public abstract class GameTest : IDisposable
 	protected string Start(bool paced = false)
 	{
 		host?.Stop();
+		// A new process starts with no listeners; the menus of earlier starts stay subscribed here.
+		MessageBus.OnParamChanged = null;
 		host = new Host { Paced = paced };
 		return host.Start();
 	}

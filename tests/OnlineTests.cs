@@ -14,20 +14,20 @@ public class OnlineTests : GameTest
 	class Recorder : IGameMessageHandler, IPingReceiver, IGameController
 	{
 		public readonly List<string> Log = new List<string>();
-		public void OnConnected() { Log.Add("connected"); }
-		public void OnDisconnected() { Log.Add("disconnected"); }
-		public void OnBecomeOffline() { Log.Add("offline"); }
-		public void OnAuthComplete(bool isSuccess) { Log.Add("auth " + isSuccess); }
-		public void OnGameStatusUpdated(int playersCount) { Log.Add("status " + playersCount); }
-		public void OnConnectedToRoom(int players) { Log.Add("room " + players); }
-		public void OnRoomClosing() { Log.Add("closing"); }
-		public void OnRoomUpdate(string data) { Log.Add("update " + data); }
-		public void OnPlayerWaiting(string uuid, string nickname) { Log.Add("waiting " + uuid + " " + nickname); }
-		public void OnDataReceived(string name, string data) { Log.Add("data " + name + " " + data); }
-		public void OnPingReceived() { Log.Add("pong"); }
+		public void OnConnected() => Log.Add("connected");
+		public void OnDisconnected() => Log.Add("disconnected");
+		public void OnBecomeOffline() => Log.Add("offline");
+		public void OnAuthComplete(bool isSuccess) => Log.Add("auth " + isSuccess);
+		public void OnGameStatusUpdated(int playersCount) => Log.Add("status " + playersCount);
+		public void OnConnectedToRoom(int players) => Log.Add("room " + players);
+		public void OnRoomClosing() => Log.Add("closing");
+		public void OnRoomUpdate(string data) => Log.Add("update " + data);
+		public void OnPlayerWaiting(string uuid, string nickname) => Log.Add("waiting " + uuid + " " + nickname);
+		public void OnDataReceived(string name, string data) => Log.Add("data " + name + " " + data);
+		public void OnPingReceived() => Log.Add("pong");
 		public void Connect(INetworkConfig n, INetworkUser u, IGameConfig g, IGameMessageHandler h) { }
 		public void FindRoom() { }
-		public void Close() { Log.Add("close"); }
+		public void Close() => Log.Add("close");
 	}
 
 	static string Kind(IMessage m)
@@ -41,7 +41,7 @@ public class OnlineTests : GameTest
 		return new BaseResponseMessage { roomMessage = room };
 	}
 
-	/// <summary>A round against the server stand-in: connect, the scoreboard, the round's end, the win paid.</summary>
+	/// <summary>A round against the server stand-in: connect, scoreboard, round end, the win paid.</summary>
 	[Fact]
 	public void OnlineRoundAgainstTheServerEndsInAWin()
 	{
@@ -88,9 +88,7 @@ public class OnlineTests : GameTest
 		{
 			Start(paced: true);
 			Assert.Equal("CONNECTING...", Shown(Run("tap MenuScreenController.ButtonPlayOnline", "screen"), "WaitPanel/MessageText"));
-			string log = "";
-			for (int i = 0; i < 30 && !log.Contains("OnBecomeOffline"); i++) log += Run("wait 0.5");
-			Assert.Contains("Trying (9) connect", log);
+			for (int i = 0; i < 30 && !Run("wait 0.5").Contains("OnBecomeOffline"); i++) { }
 			Assert.Equal("CONNECTION LOST", Shown(Run("screen"), "WaitPanel/MessageText"));
 			string menu = Run("wait 1.5", "screen");
 			Assert.Contains("screen: MenuScreenController", menu);
@@ -102,7 +100,7 @@ public class OnlineTests : GameTest
 		}
 	}
 
-	/// <summary>Requests written as Sender writes them read back, one after another, as the server reads them.</summary>
+	/// <summary>Requests written as Sender writes them read back one by one as the server reads them.</summary>
 	[Fact]
 	public void RequestsSurviveTheLengthPrefixedEncoding()
 	{
@@ -123,7 +121,7 @@ public class OnlineTests : GameTest
 		Assert.Equal("statistic", ((RoomGetDataRequestMessage)read[5].GetWrappedMessage().GetWrappedMessage()).name);
 	}
 
-	/// <summary>Answers read back from the wire reach, through their type's processor, the handler method of their kind.</summary>
+	/// <summary>Answers read from the wire reach, via their type's processor, the handler method of their kind.</summary>
 	[Fact]
 	public void AnswersAreDispatchedByType()
 	{

@@ -13,7 +13,6 @@ namespace GooglePlayGames
         {
             public bool authenticated { get; private set; }
             public string userName { get { return "Player"; } }
-            public string id { get { return "1"; } }
 
             public void Authenticate(Action<bool> callback)
             {
