@@ -22,7 +22,7 @@ public class AdsTests : GameTest
 		{
 			string log = Start() + Run("wait 1");
 			Assert.Contains("Ad service: loading an ad", log);
-			Assert.Contains("Mobile ads stand-in: interstitial menu shown and closed", log);
+			Assert.Matches("interstitial menu shown and closed\\s+Mobile ads stand-in: interstitial menu loaded", log);
 			Assert.DoesNotContain("Ad service: showing ad", log);
 
 			log = Run("tap MenuScreenController.ButtonShop", "key Escape", "tap GameScreenController.GoToStartMenu", "wait 1");

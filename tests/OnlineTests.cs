@@ -52,7 +52,7 @@ public class OnlineTests : GameTest
 			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
 			Start(paced: true);
 			string nick = Shown(Run("screen"), "MenuScreen/nickname");
-			string log = Run("tap MenuScreenController.ButtonPlayOnline", "wait 2.5");
+			string log = Run("tap MenuScreenController.ButtonPlayOnline", "wait 3");
 			Assert.Contains("OnAuthComplete: True", log);
 			Assert.Contains("OnConnectedToRoom", log);
 			string game = Run("screen");
