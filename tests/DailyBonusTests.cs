@@ -18,11 +18,11 @@ public class DailyBonusTests : GameTest
 		PlayerPrefs.Save();
 	}
 
-	string ClaimFirstDay()
+	void ClaimFirstDay()
 	{
-		string log = Start() + Run("wait 3", "tap DailyBonusController.PickUp", "wait 1");
+		Start();
+		Run("wait 3", "tap DailyBonusController.PickUp", "wait 1");
 		Assert.True(Owned("engineCover_08"));
-		return log;
 	}
 
 	[Fact] // First start: day 1's window with the cowling; taking it gives the part and hides the window.

@@ -55,8 +55,8 @@ public class ProgressTests : GameTest
 		Assert.Equal("Ace", Shown(screen, "MenuScreen/nickname"));
 		Assert.Null(Shown(screen, "PlaneNameTutorial/nameYourPlane"));
 
-		screen = Run("tap MenuScreenController.ChangeNickname", "type", "tap InputNickname.SetNickName", "screen");
-		Assert.Equal("Ace", Shown(screen, "MenuScreen/nickname"));
+		Assert.Equal("", Shown(Run("tap MenuScreenController.ChangeNickname", "type", "screen"), "inputPanel/input"));
+		Assert.Equal("Ace", Shown(Run("tap InputNickname.SetNickName", "screen"), "MenuScreen/nickname"));
 	}
 
 	[Fact] // A threshold belongs to its level; past the top there is no next level; ids are zero-based.
