@@ -25,7 +25,7 @@ public class AdsTests : GameTest
 			Assert.Matches("interstitial menu shown and closed\\s+Mobile ads stand-in: interstitial menu loaded", log);
 			Assert.DoesNotContain("Ad service: showing ad", log);
 
-			log = Run("tap MenuScreenController.ButtonShop", "key Escape", "tap GameScreenController.GoToStartMenu", "wait 1");
+			log = Run("tap MenuScreenController.ButtonPlayOffline", "wait 1", "tap GameScreenController.Pause", "tap PauseScreenController.GoMenu", "wait 1");
 			Assert.Contains("Ad service: showing ad 1", log);
 			Assert.Contains("Ad service: ad closed", log);
 			Assert.Equal(1, closed);
