@@ -237,8 +237,8 @@ public class Host
 	void SetInput()
 	{
 		if (m_Fingers.Count > 0) m_Pointer = m_Fingers[0].position;
-		Input.SetTouches(m_Fingers.Select((f, i) => new Touch { fingerId = i, position = f.position }).ToArray());
-		Input.SetMouse(m_Pointer, m_Fingers.Count > 0);
+		Input.SetTouches(m_Fingers.Select(f => new Touch { position = f.position }).ToArray());
+		Input.SetMouse(m_Pointer);
 	}
 
 	static void TypeText(string text)

@@ -13,8 +13,6 @@ public class MatchInfo
 	public int statKills { get; private set; }
 	public int statDeaths { get; private set; }
 	public int statCoinsCollected { get; private set; }
-	public int statPlanesDestroyed { get; private set; }
-	public int statPartsDestroyed { get; private set; }
 
 	public MatchInfo Default()
 	{
@@ -33,7 +31,5 @@ public class MatchInfo
 		statKills = kills;
 		statDeaths = deaths;
 		statCoinsCollected = coins;
-		statPlanesDestroyed = planes;
-		statPartsDestroyed = parts;
 	}
 }

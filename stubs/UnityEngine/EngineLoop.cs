@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> s_Invokes = new List<Invocation>();
         internal static readonly List<Object> s_DestroyQueue = new List<Object>();
-        internal static readonly List<(Object, double)> s_DelayedDestroys = new List<(Object, double)>();
         internal static readonly List<(string, AsyncOperation)> s_PendingLoads = new List<(string, AsyncOperation)>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         internal static double s_Time;
@@ -108,8 +107,6 @@ namespace UnityEngine
             try { OnFrame?.Invoke(); } catch (Exception e) { LogException(e); }
             GUI.BeginFrame();
             Pass(c => c.OnGUI);
-            foreach ((Object, double) d in s_DelayedDestroys.ToArray())
-                if (s_Time + Epsilon >= d.Item2) { s_DelayedDestroys.Remove(d); s_DestroyQueue.Add(d.Item1); }
             while (s_DestroyQueue.Count > 0)
             {
                 Object o = s_DestroyQueue[0];
@@ -135,7 +132,7 @@ namespace UnityEngine
                     foreach (Component c in go.m_Components) c.m_Destroyed = true;
                 }
             s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear(); s_DestroyQueue.Clear();
-            s_DelayedDestroys.Clear(); s_PendingLoads.Clear(); s_Scenes.Clear(); Resources.Clear();
+            s_PendingLoads.Clear(); s_Scenes.Clear(); Resources.Clear();
             s_Time = s_Fixed = 0;
             s_NextFrame = double.MinValue;
             s_Building = s_Deferred = 0;

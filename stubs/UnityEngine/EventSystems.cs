@@ -4,7 +4,6 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
     /// <summary>A plain object (in no scene, so it outlives scene loads); keeps the selected object.</summary>
@@ -13,7 +12,7 @@ namespace UnityEngine.EventSystems
         static EventSystem s_Current;
 
         /// <summary>Never null: made on first use.</summary>
-        public static EventSystem current { get { return s_Current ?? (s_Current = new EventSystem()); } set { s_Current = value; } }
+        public static EventSystem current { get { return s_Current ?? (s_Current = new EventSystem()); } }
 
         GameObject m_Selected;
 

@@ -15,9 +15,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal int m_Scene;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true) { foreach (Type t in components) AddComponent(t); }
 
         internal GameObject(string name, bool register)
         {

@@ -13,19 +13,19 @@ namespace UnityEngine
         Callbacks m_Callbacks;
         internal Callbacks callbacks { get { return m_Callbacks ?? (m_Callbacks = Callbacks.Of(GetType())); } }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Begin(routine); }
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
             MethodInfo m = value == null ? FindMethod(GetType(), methodName, 0) : FindMethod(GetType(), methodName, 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Begin(EngineLoop.Call(this, m, value == null ? null : new[] { value }) as IEnumerator, methodName);
+            return Begin(EngineLoop.Call(this, m, value == null ? null : new[] { value }) as IEnumerator);
         }
 
-        Coroutine Begin(IEnumerator routine, string methodName)
+        Coroutine Begin(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"); return null; }
-            var co = new Coroutine { m_Owner = this, m_Root = routine, m_Name = methodName };
+            var co = new Coroutine { m_Owner = this };
             co.m_Stack.Push(routine);
             EngineLoop.s_Coroutines.Add(co);
             co.Step();
@@ -33,28 +33,21 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.m_Done = true; }
-        public void StopCoroutine(IEnumerator routine) { StopWhere(c => c.m_Root == routine); }
-        public void StopCoroutine(string methodName) { StopWhere(c => c.m_Name == methodName); }
-        public void StopAllCoroutines() { StopWhere(c => true); }
-        void StopWhere(Predicate<Coroutine> match) { foreach (Coroutine c in EngineLoop.s_Coroutines) if (c.m_Owner == this && match(c)) c.m_Done = true; }
+        public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.s_Coroutines) if (c.m_Owner == this) c.m_Done = true; }
 
         public void Invoke(string methodName, float time) { AddInvoke(methodName, time, 0); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { AddInvoke(methodName, time, repeatRate); }
-        public void CancelInvoke() { CancelWhere(null); }
-        public void CancelInvoke(string methodName) { CancelWhere(methodName); }
+        public void CancelInvoke()
+        {
+            foreach (EngineLoop.Invocation i in EngineLoop.s_Invokes) if (i.Owner == this) i.Cancelled = true;
+            EngineLoop.s_Invokes.RemoveAll(i => i.Cancelled);
+        }
 
         void AddInvoke(string methodName, float time, float rate)
         {
             MethodInfo m = FindMethod(GetType(), methodName, 0);
             if (m == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
             EngineLoop.s_Invokes.Add(new EngineLoop.Invocation { Owner = this, Method = m, Due = EngineLoop.s_Time + time, Rate = rate });
-        }
-
-        internal void CancelWhere(string methodName)
-        {
-            foreach (EngineLoop.Invocation i in EngineLoop.s_Invokes)
-                if (i.Owner == this && (methodName == null || i.Method.Name == methodName)) i.Cancelled = true;
-            EngineLoop.s_Invokes.RemoveAll(i => i.Cancelled);
         }
 
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -99,8 +92,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_Name;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal int m_Frame;

@@ -30,16 +30,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Clone(original, null, false, null, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace = false) { return Clone(original, parent, instantiateInWorldSpace, null, null); }
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace = false) where T : Object { return (T)Clone(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, false, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, false, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, parent, false, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, false, position, rotation); }
 
         /// <summary>Destroyed at the end of the frame (a GameObject with its children).</summary>
         public static void Destroy(Object obj) { if (!(obj is null)) EngineLoop.s_DestroyQueue.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (!(obj is null)) EngineLoop.s_DelayedDestroys.Add((obj, EngineLoop.s_Time + t)); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -50,9 +45,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return Find(typeof(T), true).Cast<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return Find(type, true).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Find(typeof(T), false).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return Find(type, false).ToArray(); }
 
         static List<Object> Find(Type type, bool first)
         {

@@ -45,7 +45,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text;
-        public Color color = Color.white;
     }
 
     /// <summary>An orthographic camera over the Screen.</summary>
@@ -63,7 +62,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>The state last given to Play (engine-only, for the host and tests).</summary>
+        /// <summary>The state last given to Play.</summary>
         public string playedState { get; private set; }
         public void Play(string stateName) { playedState = stateName; }
     }
@@ -85,9 +84,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool loop = true;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class CanvasGroup : Behaviour

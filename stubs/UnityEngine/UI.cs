@@ -1,19 +1,5 @@
-// Stand-in for the game engine's API (UnityEngine.UI, UnityEngine.Events): UI components, plain holders of their values; nothing is drawn.
-using System.Collections.Generic;
+// Stand-in for the game engine's API (UnityEngine.UI): UI components, plain holders of their values; nothing is drawn.
 using UnityEngine.EventSystems;
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    public class UnityEvent
-    {
-        readonly List<UnityAction> m_Listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void Invoke() { foreach (UnityAction a in m_Listeners.ToArray()) a(); }
-    }
-}
 
 namespace UnityEngine.UI
 {
@@ -39,21 +25,10 @@ namespace UnityEngine.UI
         public float fillAmount = 1f;
     }
 
-    /// <summary>A click (OnPointerClick, sent by the host) invokes onClick while the button is active and enabled.</summary>
-    public class Button : MonoBehaviour, IPointerClickHandler
-    {
-        public class ButtonClickedEvent : Events.UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            if (isActiveAndEnabled) onClick.Invoke();
-        }
-    }
+    public class Button : MonoBehaviour { }
 
     /// <summary>A click selects the field; the host types by setting text of the selected field.</summary>
-    public class InputField : MonoBehaviour, IPointerClickHandler
+    public class InputField : MonoBehaviour
     {
         public string text = "";
 

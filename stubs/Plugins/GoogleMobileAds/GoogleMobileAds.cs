@@ -28,7 +28,6 @@ namespace GoogleMobileAds.Api
         readonly string m_AdUnitId;
         bool m_Loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -38,7 +37,6 @@ namespace GoogleMobileAds.Api
         {
             m_Loaded = true;
             Debug.Log("Mobile ads stand-in: interstitial " + m_AdUnitId + " loaded");
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() { return m_Loaded; }
@@ -54,7 +52,7 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             m_Loaded = false;
-            OnAdLoaded = null; OnAdFailedToLoad = null; OnAdClosed = null;
+            OnAdFailedToLoad = null; OnAdClosed = null;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason { PaymentDeclined }
 
@@ -48,7 +48,7 @@ namespace UnityEngine.Purchasing
         {
             string storeId = id;
             foreach (KeyValuePair<string, string> p in storeIDs) if (p.Key == GooglePlay.Name) storeId = p.Value;
-            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = storeId, type = type });
+            m_Products.Add(new ProductDefinition { id = id, storeSpecificId = storeId });
             return this;
         }
     }
@@ -57,7 +57,6 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public string storeSpecificId;
-        public ProductType type;
     }
 
     /// <summary>What the store tells about a product; the stand-in store has no prices.</summary>
