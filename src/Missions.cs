@@ -94,20 +94,21 @@ public static class Missions
 	}
 
 	/// <summary>
-	/// Fills the free slots from the table first.
+	/// Fills the free slots from the table first. Each call hands out its own copies, so the
+	/// replaceWith marks that one caller sets do not reach another's.
 	/// </summary>
 	public static MissionInfo[] GetCurrent()
 	{
 		while (CurrentTitles().Count(t => t != string.Empty) < CURRENT_COUNT && CreateNewCurrent() != null)
 		{
 		}
-		return CurrentTitles().Where(t => t != string.Empty).Select(GetByTitle).ToArray();
+		return CurrentTitles().Where(t => t != string.Empty).Select(t => new MissionInfo(t, GetByTitle(t).GetValue())).ToArray();
 	}
 
 	public static MissionInfo[] GetCurrentAndCompleted()
 	{
 		MissionInfo[] current = GetCurrent();
-		return m_Missions.Where(m => m.IsCompleted() || current.Contains(m)).ToArray();
+		return m_Missions.Where(m => m.IsCompleted() || current.Any(c => c.title == m.title)).ToArray();
 	}
 
 	/// <summary>

@@ -20,7 +20,9 @@ public class MissionsTests : GameTest
 		Assert.Equal("exp_bar 0.60", Shown(screen, "MenuScreen/expSlider"));
 
 		screen = Run("tap MenuScreenController.ButtonMissions", "wait 2", "screen");
+		Assert.Contains("title: Shoot down 3 planes in one offline battle", screen);
 		Assert.Contains("title: Pick up 5 bonuses", screen);
+		Assert.DoesNotContain("title: Buy a new body", screen);
 	}
 
 	[Fact] // A kill mission completes at its target, not one below it.
