@@ -382,7 +382,7 @@ public class GameServer
 			if (p.Team == b.Team) continue;
 			Vector2 d = b.Pos - p.Pos;
 			if (d.LengthSquared() >= PlaneSize.LengthSquared()) continue;
-			Vector2 n = new Vector2(d.X * p.Vel.X - d.Y * p.Vel.Y, d.X * p.Vel.Y - d.Y * p.Vel.X);
+			Vector2 n = new Vector2(d.X * p.Vel.X + d.Y * p.Vel.Y, d.X * p.Vel.Y - d.Y * p.Vel.X);
 			if (Math.Abs(n.X) >= PlaneSize.X || Math.Abs(n.Y) >= PlaneSize.Y) continue;
 			p.Hp -= b.Damage;
 			b.Owner.Hit++;
