@@ -76,6 +76,31 @@ public class OnlineTests : GameTest
 		}
 	}
 
+	/// <summary>The server goes away mid-round: a failed send does not end the game, and the ping timeout leads back to the menu.</summary>
+	[Fact]
+	public void ServerLostMidRoundGoesBackToTheMenu()
+	{
+		var server = new GameServer(0, 60);
+		server.Start();
+		try
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
+			Start(paced: true);
+			Assert.Contains("OnConnectedToRoom", Run("tap MenuScreenController.ButtonPlayOnline", "wait 3"));
+			server.Stop();
+			string log = "";
+			for (int i = 0; i < 60 && !log.Contains("window {type=MenuScreenController}"); i++) log += Run("wait 0.5");
+			Assert.Contains("Send failed", log);
+			Assert.Contains("OnDisconnected", log);
+			Assert.Contains("screen: MenuScreenController", Run("screen"));
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		}
+	}
+
 	/// <summary>No server: the panel reads connecting, then connection lost, then the menu.</summary>
 	[Fact]
 	public void UnreachableServerGoesBackToTheMenu()

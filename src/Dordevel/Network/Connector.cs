@@ -15,13 +15,13 @@ namespace Dordevel.Network {
 		private const int ATTEMPTS_COUNT = 10;
 		private const long PING_TIMEOUT = 10000; //ms
 
-		private bool 					mIsWorking;
+		private volatile bool 			mIsWorking;
 		private INetworkConfig			mNetworkConfig;
 		private IMessageSender 			mMessageSender;
 		private IConnectionHandler		mConnectionHandler;
 		private long					mLastPingTime;
 		private int 					mAttemptsCount;
-		private bool					mIsConnected;
+		private volatile bool			mIsConnected;
 
 		private Thread		mConnectCycleThread;
 		private TcpClient 	mTCPclient;
@@ -51,10 +51,10 @@ namespace Dordevel.Network {
 				{
 					Connect();
 				}
-				else if( IsConnected() && mLastPingTime < Utils.GameTimeMillis() - PING_TIMEOUT )
+				else if( IsConnected() && Interlocked.Read( ref mLastPingTime ) < Utils.GameTimeMillis() - PING_TIMEOUT )
 				{
 					Logger.Write( "Ping Timeout, disconnect after: " + 
-						( ( Utils.GameTimeMillis() - mLastPingTime ) / 1000f )+ "s" );
+						( ( Utils.GameTimeMillis() - Interlocked.Read( ref mLastPingTime ) ) / 1000f )+ "s" );
 					// The attempt count is not reset here, so timeouts and failures share the
 					// 10-attempt budget.
 					mIsConnected = false;
@@ -115,11 +115,16 @@ namespace Dordevel.Network {
 		private void Connect()
 		{
 
-			// A socket still connected is shut down before a new client replaces it.
+			// A socket still connected is shut down, and any other one closed, before a new client
+			// replaces it.
 			if( mTCPclient != null && mTCPclient.Client.Connected )
 			{
 				mTCPclient.Client.Shutdown( SocketShutdown.Both );
 				mTCPclient.Client.Close();
+				mTCPclient.Close();
+			}
+			else if( mTCPclient != null )
+			{
 				mTCPclient.Close();
 			}
 
@@ -131,7 +136,7 @@ namespace Dordevel.Network {
 
 				mTCPclient.Connect( mNetworkConfig.GetHost(), mNetworkConfig.GetPort() );
 				mIsConnected = true;
-				mLastPingTime = Utils.GameTimeMillis();
+				Interlocked.Exchange( ref mLastPingTime, Utils.GameTimeMillis() );
 				if( mConnectionHandler != null )
 				{
 					mConnectionHandler.OnConnected();
@@ -159,7 +164,7 @@ namespace Dordevel.Network {
 		public void OnPingReceived()
 		{
 			// Called on each ping reply to hold off the timeout.
-			mLastPingTime = Utils.GameTimeMillis();
+			Interlocked.Exchange( ref mLastPingTime, Utils.GameTimeMillis() );
 		}
 
 		public Stream GetStream()

@@ -20,9 +20,9 @@ namespace Dordevel.Network
     {
         public static Int64 GameTimeMillis()
         {
-            // Local wall-clock time in milliseconds counted from year 1; each millisecond is
-            // 10,000 ticks.
-            return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
+            // UTC wall-clock time in milliseconds counted from year 1, so a daylight-saving change
+            // does not shift it; each millisecond is 10,000 ticks.
+            return DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
         }
     }
 }

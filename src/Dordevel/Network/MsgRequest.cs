@@ -267,9 +267,8 @@ namespace Dordevel.Network {
 	public abstract class RequestMessage : IMessage {
 		public void WriteTo( Stream stream )
 		{
-			// Serialized as RequestMessage, so subclass fields written depend on protobuf-net's
-			// handling of that type.
-			ProtoBuf.Serializer.SerializeWithLengthPrefix<RequestMessage>( stream, this, PrefixStyle.Base128 );
+			// Serialized as the runtime type, so the subclass's own fields are written.
+			ProtoBuf.Serializer.NonGeneric.SerializeWithLengthPrefix( stream, this, PrefixStyle.Base128, 0 );
 		}
 		
 		public abstract IMessage GetWrappedMessage();

@@ -50,8 +50,12 @@ namespace Dordevel.Network {
 			
 			// Queues are cleared so messages from an earlier connection are not sent or handled on
 			// the new one.
-			mMessagesToSend.Clear();
-			mMessagesToHandle.Clear();
+			lock (mMessagesToSend) {
+				mMessagesToSend.Clear();
+			}
+			lock (mMessagesToHandle) {
+				mMessagesToHandle.Clear();
+			}
 
 			if (mSender != null) {
 				mSender.Stop();
@@ -138,7 +142,7 @@ namespace Dordevel.Network {
 
 		/// <summary>
 		/// Drains the queue one action per recursion; Dequeue throws on empty, and the catch ends
-		/// the drain.
+		/// the drain. An action that throws is logged and the drain goes on.
 		/// </summary>
 		private void InvokeActions() {
 			try {
@@ -147,7 +151,12 @@ namespace Dordevel.Network {
 					// messages re-enter the same lock on this thread.
 					Action action = mActionsToHandle.Dequeue();
 					if (action != null) {
-						action();
+						try {
+							action();
+						}
+						catch (Exception e) {
+							Logger.WriteError(e.ToString());
+						}
 
 						InvokeActions();
 					}

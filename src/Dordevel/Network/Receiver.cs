@@ -49,7 +49,10 @@ namespace Dordevel.Network
                 if (!mConnector.IsConnected())
                 {
                     // Queued messages are discarded whenever the connection is down.
-                    mMessages.Clear();
+                    lock (mMessages)
+                    {
+                        mMessages.Clear();
+                    }
 
                     // Checks every 10 ms while a reconnect is expected; otherwise the thread ends.
                     if (mConnector.WillTryToConnect())

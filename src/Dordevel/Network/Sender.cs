@@ -74,28 +74,36 @@ namespace Dordevel.Network
 					catch (System.Exception) {
 					}
 
-					if (mLocalMessages.Count > 0) {
-						message = mLocalMessages.Dequeue();
-						
-						while (message != null) {
-							// The Base128 length prefix lets the reader split consecutive messages
-							// in the stream.
-							Serializer.SerializeWithLengthPrefix(mConnector.GetStream(), 
-								message, 
-								PrefixStyle.Base128);
+					try {
+						if (mLocalMessages.Count > 0) {
+							message = mLocalMessages.Dequeue();
 							
-							if (mLocalMessages.Count > 0) {
-								message = mLocalMessages.Dequeue();
-							} else {
-								break;
+							while (message != null) {
+								// The Base128 length prefix lets the reader split consecutive messages
+								// in the stream.
+								Serializer.SerializeWithLengthPrefix(mConnector.GetStream(), 
+									message, 
+									PrefixStyle.Base128);
+								
+								if (mLocalMessages.Count > 0) {
+									message = mLocalMessages.Dequeue();
+								} else {
+									break;
+								}
 							}
 						}
+					}
+					catch (System.Exception e) {
+						// A broken connection is left to the connector's ping timeout.
+						Logger.Write("Send failed: " + e.Message);
 					}
 					
 					Thread.Sleep(10);
 				} else {
 					// Messages queued while disconnected are dropped, not kept for a reconnect.
-					mMessages.Clear();
+					lock(mMessages) {
+						mMessages.Clear();
+					}
 					if (mConnector.WillTryToConnect()) {
 						Thread.Sleep(10);
 					} else {

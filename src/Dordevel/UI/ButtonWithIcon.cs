@@ -59,7 +59,7 @@ namespace Dordevel.UI
                         labelWidth = width - fullValueWidth - paddingBeforeIcon;
                     }
                     this.label.GetComponent<RectTransform>().sizeDelta = new Vector2(labelWidth, height);
-                    float fullWidth = labelWidth + fullValueWidth + paddingBeforeIcon + paddingAfterIcon;
+                    float fullWidth = labelWidth + fullValueWidth + paddingBeforeIcon;
                     this.label.alignment = TextAnchor.MiddleRight;
                     this.label.GetComponent<RectTransform>().pivot = new Vector2(0, 0.5f);
                     this.label.GetComponent<RectTransform>().anchorMin = new Vector2(0, 0.5f);

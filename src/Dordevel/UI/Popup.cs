@@ -80,10 +80,7 @@ namespace Dordevel.UI
             } else
             {
                 instance.button2.gameObject.SetActive(true);
-                if (!popupBuilder.closeButtonEnabled)
-                {
-                    instance.closeButton.gameObject.SetActive(false);
-                }
+                instance.closeButton.gameObject.SetActive(popupBuilder.closeButtonEnabled);
                 instance.button2.SetText(popupBuilder.button2.label, popupBuilder.button2.valueColor, popupBuilder.button2.icon, popupBuilder.button2.value);
                 // buttons occupies left and right
                 instance.button1.GetComponent<RectTransform>().pivot = new Vector2(1f, instance.button1.GetComponent<RectTransform>().pivot.y);
@@ -131,13 +128,14 @@ namespace Dordevel.UI
             switch (id)
             {
                 case 1:
-                    // A button without a callback neither runs anything nor hides the popup.
+                    // A button without a callback neither runs anything nor hides the popup. The
+                    // popup hides before the callback runs, so the callback may show another one.
                     if (popupBuilder.button1 != null)
                     {
                         if (popupBuilder.button1.callback != null)
                         {
-                            popupBuilder.button1.callback();
                             Hide();
+                            popupBuilder.button1.callback();
                         }
                     }
                     break;
@@ -146,8 +144,8 @@ namespace Dordevel.UI
                     {
                         if (popupBuilder.button2.callback != null)
                         {
-                            popupBuilder.button2.callback();
                             Hide();
+                            popupBuilder.button2.callback();
                         }
                     }
                     break;
@@ -157,6 +155,7 @@ namespace Dordevel.UI
                     if (popupBuilder.button2 == null || popupBuilder.closeButtonEnabled)
                     {
                         if (popupBuilder.canBackgroundClose) { 
+                            Hide();
                             if (popupBuilder.buttonClose != null)
                             {
                                 if (popupBuilder.buttonClose.callback != null)
@@ -164,15 +163,15 @@ namespace Dordevel.UI
                                     popupBuilder.buttonClose.callback();
                                 }
                             }
-                            Hide();
                         }
                     }
                     break;
-                // Any other id is the close button, which runs the close callback if set, then
-                // hides.
+                // Any other id is the close button, which hides, then runs the close callback if
+                // set.
                 default:
                     if (popupBuilder.button2 == null || popupBuilder.closeButtonEnabled)
                     {
+                        Hide();
                         if (popupBuilder.buttonClose != null)
                         {
                             if (popupBuilder.buttonClose.callback != null)
@@ -180,7 +179,6 @@ namespace Dordevel.UI
                                 popupBuilder.buttonClose.callback();
                             }
                         }
-                        Hide();
                     }
                     break;
             }
