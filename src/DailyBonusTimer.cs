@@ -24,7 +24,7 @@ public class DailyBonusTimer : MonoBehaviour
             // an hour shows only minutes.
             time = (time / 60) + 1;
 
-            if (time > 60)
+            if (time >= 60)
             {
                 _timerText.text = (time / 60) + "H ";
             }

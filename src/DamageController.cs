@@ -23,6 +23,11 @@ public class DamageController : MonoBehaviour
         MessageBus.OnParamChanged += OnParamChangedValue;
     }
 
+    void OnDestroy()
+    {
+        MessageBus.OnParamChanged -= OnParamChangedValue;
+    }
+
     void OnParamChangedValue(MessageBus.Params param, System.Object value)
     {
         if (param == MessageBus.Params.playerHealth && value is float)

@@ -96,8 +96,8 @@ public class FollowText : MonoBehaviour {
             if (text.alignment == TextAnchor.MiddleRight ||
                 text.alignment == TextAnchor.LowerRight ||
                 text.alignment == TextAnchor.UpperRight) {
-                // The whole offset is negated, including the text's own x.
-                RT.anchoredPosition = new Vector2(-(m_TextWidth + spacing + textRT.anchoredPosition.x), RT.anchoredPosition.y);
+                // The offset is negated, then the text's own x is added.
+                RT.anchoredPosition = new Vector2(-(m_TextWidth + spacing) + textRT.anchoredPosition.x, RT.anchoredPosition.y);
             }
         }
     }

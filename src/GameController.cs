@@ -58,6 +58,8 @@ public class GameController : MonoBehaviour
         // SetTime runs first, so a start time of zero or less ends the game through GameStop
         // before any plane is created.
         SetTime(time);
+        if (TimeOver)
+            return;
         MapController.instance.StartGame();
         PlayerCount = 0;
         PlaneFactory.instance.RefreshPlanes(players);
@@ -189,7 +191,10 @@ public class GameController : MonoBehaviour
 
     public void RefreshData(PlaneData[] players, BulletData[] bullets, float time)
     {
+        // A snapshot whose time has run out has already stopped the game in SetTime.
         SetTime(time);
+        if (TimeOver)
+            return;
         PlaneFactory.instance.RefreshPlanes(players);
         if (_waitVelocity.Wait)
         {

@@ -138,7 +138,7 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
     public void StartGame()
     {
         gameObject.SetActive(true);
-        if (GameController.instance.GameOn) {
+        if (GameController.instance != null && GameController.instance.GameOn) {
             StopGame();
         }
         Debug.Log("StartGameC...");
@@ -485,7 +485,7 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
         StopGame(true);
         ResultsScreenController.isShowed = false;
         if (!GameController.instance.isOnline) {
-            ResultsScreenController.Won = false;
+            ResultsScreenController.Won = place == 1;
                 MenuController.instance.GoToScreen(typeof(ResultsScreenController));
         } else {
             if (place == 1) {

@@ -17,8 +17,12 @@ public class InfoSlider : MonoBehaviour {
         MessageBus.OnParamChanged += OnParamChangedValue;
 
         if (m_Image != null) {
-            OnParamChangedValue(param, 0);
+            OnParamChangedValue(param, 0f);
         }
+    }
+
+    void OnDestroy() {
+        MessageBus.OnParamChanged -= OnParamChangedValue;
     }
 
     private void OnParamChangedValue(MessageBus.Params param, System.Object value) {

@@ -56,7 +56,7 @@ public class MissionItemController : MonoBehaviour
         m_CanSkip = canSkip;
         if (skipButton != null) {
             skipButton.SetText(Localizator.s("skip").ToUpper(), Color.white, null, 200.ToString());
-            skipButton.gameObject.SetActive(false);
+            skipButton.gameObject.SetActive(m_CanSkip);
         }
         if (title != null) {
             title.text = string.Format(Localizator.s(m_Item.title), (int)m_Item.GetValue());

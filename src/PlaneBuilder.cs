@@ -54,9 +54,8 @@ public class PlaneBuilder
         var ci = ShopItemsController.instance.GetItemById(itemId);
         if (ci != null && ci.health > 0)
         {
-            // Health only ever rises: a later body with less health than an earlier one does not
-            // lower it, so rebuilding a live builder keeps the old maximum.
-            this.health = Mathf.Max(this.health, ci.health);
+            // The latest body sets the health, lower or higher than the one before.
+            this.health = ci.health;
         }
     }
 

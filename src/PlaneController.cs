@@ -185,6 +185,7 @@ public class PlaneController : MonoBehaviour
         if (IsBot && Nickname == String.Empty)
         {
             Nickname = PlayerInfo.GenerateNickname();
+            NameField.text = Nickname;
         }
 
         StartEffect();
@@ -216,10 +217,12 @@ public class PlaneController : MonoBehaviour
             m_Effect = Instantiate<GameObject>(Resources.Load<GameObject>("SpawnEffect"));
         }
 
+        m_Effect.SetActive(true);
         m_Effect.transform.position = transform.position;
         m_Effect.GetComponent<ParticleSystem>().Play();
 
-        // The single spawn effect is reused; HideEffect deactivates it after two seconds.
+        // The single spawn effect is reused: shown again here, HideEffect deactivates it after two
+        // seconds.
         Invoke("HideEffect", 2f);
     }
 

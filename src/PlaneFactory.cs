@@ -68,7 +68,6 @@ public class PlaneFactory : MonoBehaviour
                 CreatePlane((newPlane) =>
                                    {
                                        plane = newPlane;
-                                       _planes.Add(plane);
                                    });
             }
 

@@ -55,6 +55,13 @@ public class PlanePreviewController : MonoBehaviour
     {
         ShopItemDescription item = ShopItemsController.instance.GetItemById(key);
 
+        // An earlier rotation stops on every refresh, flying or not.
+        //strange unity bug https://forum.unity.com/threads/stopcoroutine-and-null-reference-problem.399017/
+        if (_propellerRotateCoroutine != null)
+        {
+            StopCoroutine(_propellerRotateCoroutine);
+        }
+
         if (item != null)
         {
             image.sprite = item.propellerStopped;
@@ -62,12 +69,6 @@ public class PlanePreviewController : MonoBehaviour
 
             if (fly)
             {
-                //strange unity bug https://forum.unity.com/threads/stopcoroutine-and-null-reference-problem.399017/
-                if (_propellerRotateCoroutine != null)
-                {
-                    StopCoroutine(_propellerRotateCoroutine);
-                }
-
                 _propellerRotateCoroutine = StartCoroutine(PropellerRotation(image, item));
             }
         }

@@ -46,8 +46,7 @@ public class PlaneWeapon : MonoBehaviour {
         if (currentWeapon == null) return;
         if (currentWeapon.type == Constants.WeaponType.AutoRocketGun) {
             float lastAngle = float.MaxValue;
-            for (int i = 0; i < GameController.instance.PlayerCount; i++) {
-                PlaneController plane = null;
+            foreach (PlaneController plane in FindObjectsOfType<PlaneController>()) {
                 if (plane == m_PlaneController) continue;
                 if (plane == null) continue;
                 if (plane.TeamId == m_PlaneController.TeamId) continue;
@@ -61,10 +60,11 @@ public class PlaneWeapon : MonoBehaviour {
                 distY = plane.transform.position.y - transform.position.y;
                 var direction = transform.right;
                 // The angle is measured from the plane's right axis to the direction of each
-                // candidate; lastAngle keeps the smallest seen.
+                // candidate; lastAngle keeps the smallest seen, and target that candidate.
                 angle = Vector2.Angle(new Vector2(direction.x, transform.right.y), new Vector2(distX, distY));
                 if (Mathf.Abs(angle) < lastAngle) {
                     lastAngle = Mathf.Abs(angle);
+                    target = plane.transform;
                 }
             }
         }

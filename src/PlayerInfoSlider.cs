@@ -27,6 +27,11 @@ public class PlayerInfoSlider : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        PlayerInfo.OnParamChanged -= OnParamChanged;
+    }
+
     void OnParamChanged(string param, object value)
     {
         if (param == m_Param && m_Image != null)

@@ -64,4 +64,9 @@ public class PlayerInfoText : MonoBehaviour
     {
         OnParamChanged(m_Param, PlayerInfo.Get(param));
     }
+
+    void OnDestroy()
+    {
+        PlayerInfo.OnParamChanged -= OnParamChanged;
+    }
 }

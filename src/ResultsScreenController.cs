@@ -239,6 +239,9 @@ public class ResultsScreenController : IScreenController
 
 		m_CurrentExperience = startExpa + m_KillExperience;
 		SetProgress ();
+
+		// Mission experience follows, so the bar ends at the new total.
+		yield return IncreaseMissions (0f);
 	}
 
 	private IEnumerator IncreaseMissions(float delayBeforeCounter)

@@ -48,12 +48,12 @@ public class ScreenText : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroy is given the component, not the GameObject, and the list is not cleared, so
-    /// destroyed entries stay in it and are skipped by the null checks.
+    /// Destroys the earlier labels' GameObjects and empties the list before one new label is made.
     /// </summary>
     public static void PrepareTexts()
     {
-        texts.ForEach(child => Destroy(child));
+        texts.ForEach(child => Destroy(child.gameObject));
+        texts.Clear();
         GameObject text1 = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
         text1.gameObject.SetActive(false);
         text1.transform.SetParent(GameScreenController.instance.screenTexts.transform);

@@ -62,8 +62,8 @@ public class SettingsWindow : MonoBehaviour {
 		SoundManager.SetSoundLevel(vol);
 		SoundIcon.sprite = SoundManager.GetSoundLevel () > 0 ? SoundOn : SoundOff;
 
-		// The logged value is the component's enabled state, not the new sound level.
-		Analytics.LogEvent ("button_sound", new Dictionary<string, object> { {"enabled", this.enabled} });
+		// The logged value is whether sound is now on.
+		Analytics.LogEvent ("button_sound", new Dictionary<string, object> { {"enabled", SoundManager.GetSoundLevel () > 0} });
 	}
 
 	public void MusicClick()
@@ -72,8 +72,8 @@ public class SettingsWindow : MonoBehaviour {
 		SoundManager.SetMusicLevel(vol);
 		MusicIcon.sprite = SoundManager.GetMusicLevel () > 0 ? MusicOn : MusicOff;
 
-		// The logged value is the component's enabled state, not the new music level.
-		Analytics.LogEvent ("button_music", new Dictionary<string, object> { {"enabled", this.enabled} });
+		// The logged value is whether music is now on.
+		Analytics.LogEvent ("button_music", new Dictionary<string, object> { {"enabled", SoundManager.GetMusicLevel () > 0} });
 	}
 
 	public void MoreGames()

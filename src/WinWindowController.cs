@@ -13,8 +13,8 @@ public class WinWindowController : MonoBehaviour
     #region Button Handlers
 
     /// <summary>
-    /// Plays the win sound, fills in rating and wins/played, credits the coins and sends the player
-    /// straight on to the results screen.
+    /// Plays the win sound, fills in rating and wins/played and credits the coins; ButtonNext goes
+    /// on to the results screen.
     /// </summary>
     public void Show(int rating, int ratingAdd, int wins, int played, int coins)
     {
@@ -42,8 +42,6 @@ public class WinWindowController : MonoBehaviour
         Invoke("Fireworks", 1);
         Invoke("HideFireworks", 2);
         HideFireworks();
-
-        ButtonNext();
     }
 
     private void Fireworks()

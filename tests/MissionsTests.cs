@@ -9,6 +9,7 @@ public class MissionsTests : GameTest
 		string screen = Run("wait 3", "tap MenuScreenController.ButtonMissions", "wait 1", "screen");
 		Assert.Contains("title: Buy a new body", screen);
 		Assert.DoesNotContain("title: Pick up 5 bonuses", screen);
+		Assert.Equal("200", Shown(screen, "MissionItem(Clone)/Skip/value"));
 
 		screen = Run("key Escape", "tap MenuScreenController.ButtonShop", "wait 1", "tap ShopItemController#2.Buy", "screen");
 		Assert.Equal("Mission completed: Buy a new body", Shown(screen, "AimMessage/message"));

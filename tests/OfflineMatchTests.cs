@@ -46,6 +46,42 @@ public class OfflineMatchTests : GameTest
 		Assert.Equal("650", Shown(menu, "MenuScreen/coins"));
 	}
 
+	/// <summary>A round the player leads shows the win title when its time runs out, and leaves no plane behind.</summary>
+	[Fact]
+	public void RoundWonByThePlayerShowsTheWinTitle()
+	{
+		Play();
+		Kill();
+		typeof(OfflineServerEmulator).GetField("_time", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Emulator, 0.1f);
+		string results = Run("wait 1", "screen");
+		Assert.Equal("YOU WON!", Shown(results, "ResultsScreen/TitleWon"));
+		Assert.Null(Shown(results, "ResultsScreen/TitleLose"));
+		Assert.Empty(Object.FindObjectsOfType<PlaneController>());
+	}
+
+	/// <summary>A start whose time is already up goes back to the menu and builds no planes.</summary>
+	[Fact]
+	public void StartWithNoTimeLeftStopsAtOnce()
+	{
+		Start();
+		Run("wait 3");
+		Object.FindObjectOfType<MenuScreenController>().ButtonPlayOffline();
+		typeof(OfflineServerEmulator).GetField("_time", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Emulator, 0f);
+		Run("wait 0.02");
+		Assert.False(GameController.instance.GameOn);
+		Assert.Empty(Object.FindObjectsOfType<PlaneController>());
+		Assert.Contains("screen: MenuScreenController", Run("wait 1", "screen"));
+	}
+
+	/// <summary>A restarted round shows the spawn effect again on every plane.</summary>
+	[Fact]
+	public void RestartShowsTheSpawnEffectAgain()
+	{
+		Play();
+		Run("wait 3", "tap GameScreenController.Pause", "tap PauseScreenController.Restart", "wait 0.5");
+		Assert.Equal(Object.FindObjectsOfType<PlaneController>().Length, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name.StartsWith("SpawnEffect")));
+	}
+
 	/// <summary>Pause stops the timer and the planes, Continue lets them go on; the sound button switches.</summary>
 	[Fact]
 	public void PauseFreezesTheRoundUntilContinue()
@@ -62,7 +98,7 @@ public class OfflineMatchTests : GameTest
 		Assert.NotEqual(position, plane.Position);
 	}
 
-	/// <summary>A hit takes health, a killing hit counts once, a bullet spares its own team, and the dead come back after 3 s.</summary>
+	/// <summary>A hit takes health (also beside a plane flying diagonally), a killing hit counts once, a bullet spares its own team, and the dead come back after 3 s.</summary>
 	[Fact]
 	public void EmulatorHitsKillsAndRespawnsAfterThreeSeconds()
 	{
@@ -80,6 +116,10 @@ public class OfflineMatchTests : GameTest
 		emulator.ShootBullet("me", bot.Position, Vector2.zero, 1, 15);
 		Run("wait 0.02");
 		Assert.Equal(health - 1, bot.Health);
+		bot.Velocity = new Vector2(0.6f, 0.8f);
+		emulator.ShootBullet("me", bot.Position + new Vector2(-0.4f, 0.3f), Vector2.zero, 1, 15);
+		Run("wait 0.02");
+		Assert.Equal(health - 2, bot.Health);
 		emulator.ShootBullet("me", bot.Position, Vector2.zero, 100, 15);
 		Run("wait 0.02");
 		emulator.ShootBullet("me", bot.Position, Vector2.zero, 100, 15);
@@ -87,7 +127,7 @@ public class OfflineMatchTests : GameTest
 		Assert.True(bot.Dead);
 		Assert.Equal(0, bot.Health);
 		Statistic[] stats = emulator.GetStatistics();
-		Assert.Equal(new[] { (1, 0, 3), (0, 1, 0) }, new[] { "me", "0" }.Select(id => stats.Where(s => s.ID == id).Select(s => (s.Kill, s.Death, s.Hit)).Single()));
+		Assert.Equal(new[] { (1, 0, 4), (0, 1, 0) }, new[] { "me", "0" }.Select(id => stats.Where(s => s.ID == id).Select(s => (s.Kill, s.Death, s.Hit)).Single()));
 		Run("wait 2.9");
 		Assert.True(bot.Dead);
 		Run("wait 0.2");

@@ -59,7 +59,10 @@ public class OnlineTests : GameTest
 			Assert.Contains("screen: GameScreenController", game);
 			Assert.Equal("1. " + nick, Shown(game, "MatchStat/list/item(Clone)/name"));
 			Assert.Matches("00:0[1-5]", Shown(game, "GameScreen/timer"));
-			string end = Run("wait 8", "screen");
+			string win = Run("wait 8", "screen");
+			Assert.Contains("screen: GameScreenController", win);
+			Assert.Equal("1/1", Shown(win, "winWindow/games"));
+			string end = Run("tap WinWindowController.ButtonNext", "wait 1", "screen");
 			Assert.Contains("score 5 reported to LEADERBOARD_RATING_ID", end);
 			Assert.Contains("screen: ResultsScreenController", end);
 			Assert.Equal("YOU WON!", Shown(end, "ResultsScreen/TitleWon"));

@@ -18,6 +18,7 @@ public class ShopTests : GameTest
 		Assert.True(Missions.GetByTitle("mission_buy_body").IsCompleted());
 		Assert.True(ShopItemsController.instance.GetItemById("body_02").IsBuyed());
 		Assert.Equal("body_02", PlayerInfo.GetPlane().bodyId);
+		Assert.Equal("10", Shown(Run("tap ShopItemController#1.ShowPreview", "screen"), "info/hp"));
 
 		string match = Run("key Escape", "tap MenuScreenController.ButtonPlayOffline", "wait 1");
 		Assert.Contains("Get Plane: 02~01~01~01~01", match);
