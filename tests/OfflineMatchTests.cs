@@ -8,6 +8,12 @@ public class OfflineMatchTests : GameTest
 {
 	static OfflineServerEmulator Emulator => Object.FindObjectOfType<OfflineServerEmulator>();
 
+	/// <summary>Sets the emulated round's remaining time.</summary>
+	static void SetTimeLeft(float seconds)
+	{
+		typeof(OfflineServerEmulator).GetField("_time", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Emulator, seconds);
+	}
+
 	string Play()
 	{
 		Start();
@@ -52,7 +58,7 @@ public class OfflineMatchTests : GameTest
 	{
 		Play();
 		Kill();
-		typeof(OfflineServerEmulator).GetField("_time", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Emulator, 0.1f);
+		SetTimeLeft(0.1f);
 		string results = Run("wait 1", "screen");
 		Assert.Equal("YOU WON!", Shown(results, "ResultsScreen/TitleWon"));
 		Assert.Null(Shown(results, "ResultsScreen/TitleLose"));
@@ -66,7 +72,7 @@ public class OfflineMatchTests : GameTest
 		Start();
 		Run("wait 3");
 		Object.FindObjectOfType<MenuScreenController>().ButtonPlayOffline();
-		typeof(OfflineServerEmulator).GetField("_time", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Emulator, 0f);
+		SetTimeLeft(0f);
 		Run("wait 0.02");
 		Assert.False(GameController.instance.GameOn);
 		Assert.Empty(Object.FindObjectsOfType<PlaneController>());
