@@ -406,9 +406,9 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
                     }
 
                     if (value is bool && (bool) value) {
-                        int kfeatvc = (int) PlayerInfo.Add(PlayerInfo.Param.KillFromExtra);
-                        Debug.Log("killFromExtraAlTime=" + kfeatvc);
-                        if (Missions.GetByTitle("mission_kill_extra").CheckMission(kfeatvc)) {
+                        int killsFromExtraAllTime = (int) PlayerInfo.Add(PlayerInfo.Param.KillFromExtra);
+                        Debug.Log("killFromExtraAlTime=" + killsFromExtraAllTime);
+                        if (Missions.GetByTitle("mission_kill_extra").CheckMission(killsFromExtraAllTime)) {
                             Missions.SetCompleted("mission_kill_extra");
                         }
                     }

@@ -77,11 +77,11 @@ public static class Localizator
 				l.AddRange( translations );
 			}
 
-			string[] L = txt.text.Split('\n');
+			string[] lines = txt.text.Split('\n');
 			
-			foreach( string asdf in L )
+			foreach( string line in lines )
 			{
-				string[] pair = asdf.Trim().Split('\t');
+				string[] pair = line.Trim().Split('\t');
 				// Lines with fewer than three tab-separated columns are skipped.
 				if(pair.Length > 2)
 				{

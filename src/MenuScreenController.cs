@@ -116,20 +116,20 @@ public class MenuScreenController : IScreenController
     /// <summary>
     /// Static so the same callback instance is reused on every leaderboard request.
     /// </summary>
-    private static Action<bool> ux;
+    private static Action<bool> showLeaderboardOnSignIn;
 
     public void ShowLeaderboard()
     {
         ILocalUser lu = Social.localUser;
-        if (ux == null) {
-            ux = success => {
+        if (showLeaderboardOnSignIn == null) {
+            showLeaderboardOnSignIn = success => {
                 if (success) {
                     Social.ShowLeaderboardUI();
                 }
             };
         }
         // The leaderboard UI opens only if authentication succeeds; on failure nothing happens.
-        lu.Authenticate(ux);
+        lu.Authenticate(showLeaderboardOnSignIn);
     }
 
     public void ChangeNickname()

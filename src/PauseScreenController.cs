@@ -102,13 +102,13 @@ public class PauseScreenController : IScreenController
 	private void UpdateSoundButtons()
 	{
 		// Each pair of on/off buttons shows exactly one state; a level above zero counts as on.
-		bool soundOn = SoundManager.GetMusicLevel () > 0;
-		musicButton_on.SetActive (soundOn);
-		musicButton_off.SetActive (!soundOn);
+		bool musicOn = SoundManager.GetMusicLevel () > 0;
+		musicButton_on.SetActive (musicOn);
+		musicButton_off.SetActive (!musicOn);
 
-		bool musicOn = SoundManager.GetSoundLevel () > 0;
-		soundButton_on.SetActive (musicOn);
-		soundButton_off.SetActive (!musicOn);
+		bool soundOn = SoundManager.GetSoundLevel () > 0;
+		soundButton_on.SetActive (soundOn);
+		soundButton_off.SetActive (!soundOn);
 	}
 
 	public void SoundClick(bool enabled)

@@ -83,8 +83,8 @@ public class PlanePartController : MonoBehaviour
 				// Damage goes to the plane and to this part in full, not as a sixth.
 				var health = m_PlaneController.SetHealth(m_PlaneController.health - damage);
 
-				var newHealth = SetPartHealth(partHealth - damage);
-                if (newHealth)
+				var detached = SetPartHealth(partHealth - damage);
+                if (detached)
                 {
                     SoundManager.Play("explosion1", false, true);
                 }

@@ -19,7 +19,7 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 	private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
 
 	private static Purchaser m_Instance;
-	private static Action<bool> tr;
+	private static Action<bool> restoreCallback;
 
 
 
@@ -131,9 +131,9 @@ public class Purchaser : MonoBehaviour, IStoreListener {
 			Debug.Log("RestorePurchases started ...");
 
 			var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
-			// The callback is made once and cached in tr for later restores.
-			apple.RestoreTransactions(tr ??
-									  (tr = (bool result) => {
+			// The callback is made once and cached in restoreCallback for later restores.
+			apple.RestoreTransactions(restoreCallback ??
+									  (restoreCallback = (bool result) => {
 										  Debug.Log("RestorePurchases continuing: " + result +
 													". If no further messages, no purchases available to restore.");
 									  }));

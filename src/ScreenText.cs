@@ -30,9 +30,9 @@ public class ScreenText : MonoBehaviour
             }
         }
 
-        GameObject text1 = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
-        text1.transform.SetParent(GameScreenController.instance.screenTexts.transform);
-        texts.Add(text1.GetComponent<ScreenText>());
+        GameObject textObject = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
+        textObject.transform.SetParent(GameScreenController.instance.screenTexts.transform);
+        texts.Add(textObject.GetComponent<ScreenText>());
         texts[texts.Count - 1].ShowText(text, color, worldCoordinates);
     }
 
@@ -54,10 +54,10 @@ public class ScreenText : MonoBehaviour
     {
         texts.ForEach(child => Destroy(child.gameObject));
         texts.Clear();
-        GameObject text1 = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
-        text1.gameObject.SetActive(false);
-        text1.transform.SetParent(GameScreenController.instance.screenTexts.transform);
-        texts.Add(text1.GetComponent<ScreenText>());
+        GameObject textObject = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
+        textObject.gameObject.SetActive(false);
+        textObject.transform.SetParent(GameScreenController.instance.screenTexts.transform);
+        texts.Add(textObject.GetComponent<ScreenText>());
     }
 
     private void ShowText(string text, Color color, Vector3 worldCoordinates)
