@@ -90,8 +90,6 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
 
         _savedStats = false;
         
-        List<GameObject> testObjects = new List<GameObject>();
-        
         ScreenText.PrepareTexts();
         syncWindow.SetActive(false);
         joystick.SetToZero();
@@ -394,12 +392,12 @@ public class GameScreenController : IScreenController, IPointerDownHandler, IPoi
             case MessageBus.Params.kill: {
                     planesDestroyed += 1;
                     if (GameController.instance.isOnline) {
-                        int killsAlTimeOnline = (int) PlayerInfo.Add(PlayerInfo.Param.PlanesDestroyedOnline, 1);
+                        PlayerInfo.Add(PlayerInfo.Param.PlanesDestroyedOnline, 1);
                         if (Missions.GetByTitle("mission_kill_online").CheckMission(planesDestroyed)) {
                             Missions.SetCompleted("mission_kill_online");
                         }
                     } else {
-                        int killsAlTimeOffline = (int) PlayerInfo.Add(PlayerInfo.Param.PlanesDestroyedOffline, 1);
+                        PlayerInfo.Add(PlayerInfo.Param.PlanesDestroyedOffline, 1);
                         if (Missions.GetByTitle("mission_kill_offline").CheckMission(planesDestroyed)) {
                             Missions.SetCompleted("mission_kill_offline");
                         }

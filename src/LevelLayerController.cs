@@ -73,7 +73,7 @@ public class LevelLayerController : MonoBehaviour {
 		// Only the original makes a clone; the clone is marked so it does not clone itself again.
 		if (useInPrepairingMode && !m_IsClone)
 		{
-			cloneObject = Instantiate(this.gameObject, this.transform.position, new Quaternion(), this.transform.parent) as GameObject;
+			cloneObject = Instantiate(this.gameObject, this.transform.position, new Quaternion(), this.transform.parent);
 			cloneObject.GetComponent<LevelLayerController>().SetThisClone();
 		}
 	}

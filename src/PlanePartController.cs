@@ -50,7 +50,7 @@ public class PlanePartController : MonoBehaviour
             m_SpriteRenderer.sortingLayerName = m_PlaneController.PlayerControl ? "PlayerPlane" : "EnemyPlane";
         }
 
-        var fallingPart = gameObject.transform.GetOrAddComponent<PlanePartFalling>();
+        gameObject.transform.GetOrAddComponent<PlanePartFalling>();
         GetComponent<PlanePartFalling>().Reset();
         if (m_PlaneController == null) m_PlaneController = transform.parent.GetComponentInParent<PlaneController>();
 
@@ -81,7 +81,7 @@ public class PlanePartController : MonoBehaviour
             if (m_PlaneController.isDead == false)
             {
 				// Damage goes to the plane and to this part in full, not as a sixth.
-				var health = m_PlaneController.SetHealth(m_PlaneController.health - damage);
+				m_PlaneController.SetHealth(m_PlaneController.health - damage);
 
 				var detached = SetPartHealth(partHealth - damage);
                 if (detached)

@@ -45,7 +45,7 @@ public class ResultLevelUpController : MonoBehaviour
 	private IEnumerator ShowItemForReward(PlayerLevels.LevelInfo levelInfo, int pos, float delay)
 	{
 		// Every item is built and placed at once, but stays inactive until its delay runs out.
-		GameObject item = GameObject.Instantiate(itemTemplate) as GameObject;
+		GameObject item = GameObject.Instantiate(itemTemplate);
 		item.transform.SetParent(m_Scroll.content.transform);
 
 		RectTransform rect = item.GetComponent<RectTransform>();

@@ -137,8 +137,7 @@ public class ResultsScreenController : IScreenController
 
 		SetProgress ();
 
-		long positionByRating = (long)GameScreenController.instance.lastNetworkRating;
-		long kills = (long)GameScreenController.instance.planesDestroyed;
+		long kills = GameScreenController.instance.planesDestroyed;
 		
 		// Every results screen asks for sign-in; the experience score is reported both online and
 		// offline.

@@ -92,7 +92,7 @@ public class ScreenText : MonoBehaviour
         // The label rises 2 units every 0.04 s and reaches 50 units after 25 steps, about 1
         // second, while fading to transparent.
         float delay = 0.04f;
-        for (float y = 0; y < (float)50; y += 50 * delay)
+        for (float y = 0; y < 50f; y += 50 * delay)
         {
             m_Label.color = new Color(m_BaseColor.r, m_BaseColor.g, m_BaseColor.b, 1f - (y / 50f));
             m_RectTransform.anchoredPosition = m_StartPos + new Vector3(0f, y);
