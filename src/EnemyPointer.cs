@@ -83,9 +83,8 @@ public class EnemyPointer : MonoBehaviour {
                 // view.
                 Vector2 enemyPosition = playerPos + targetPos.normalized * Mathf.Min(newX, newY);
                 m_RectTransform.anchoredPosition = CameraController.instance.cam.WorldToScreenPoint(enemyPosition) / GameScreenController.instance.canvasScale;
-                // 57.29578 turns radians into degrees. The -90 is because the arrow sprite points
-                // up at zero rotation.
-                m_RectTransform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(targetPos.y, targetPos.x) * 57.29578f - 90);
+                // The -90 is because the arrow sprite points up at zero rotation.
+                m_RectTransform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(targetPos.y, targetPos.x) * Mathf.Rad2Deg - 90);
 
             } else {
                 m_Image.enabled = false;
