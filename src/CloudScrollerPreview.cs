@@ -4,14 +4,14 @@ using UnityEngine.UI;
 public class CloudScrollerPreview : MonoBehaviour {
 
 
-    private Image m_Sprite;
+    private Image m_Image;
     private RectTransform m_RectTransform;
     private Vector2 m_StartPosition;
     private float m_Offset;
 
 
     void Start() {
-        m_Sprite = GetComponent<Image>();
+        m_Image = GetComponent<Image>();
         m_RectTransform = GetComponent<RectTransform>();
 
         m_StartPosition = new Vector2(m_RectTransform.anchoredPosition.x, m_RectTransform.anchoredPosition.y);

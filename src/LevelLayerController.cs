@@ -11,7 +11,7 @@ public class LevelLayerController : MonoBehaviour {
 	public bool useInPrepairingMode = true;
 	private int maxTileId;
 	private float widthOfTiles;
-	private float widthOfMap;
+	private float halfWidthOfMap;
 	private GameObject cloneObject;
 	private bool m_IsClone = false;
 
@@ -94,10 +94,10 @@ public class LevelLayerController : MonoBehaviour {
 			}
 
 			// Wrap width is twice the half-width of the first child sprite.
-			widthOfMap = m_Sprites [0].bounds.extents.x;
+			halfWidthOfMap = m_Sprites [0].bounds.extents.x;
 			Vector3 camPos = CameraController.instance.transform.position;
 
-			float mapSize = this.widthOfMap * 2;
+			float mapSize = this.halfWidthOfMap * 2;
 			Vector3 newPos = Vector3.zero;
 			if (MapController.instance.isPrepairing)
 			{

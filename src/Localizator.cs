@@ -81,14 +81,14 @@ public static class Localizator
 			
 			foreach( string line in lines )
 			{
-				string[] pair = line.Trim().Split('\t');
+				string[] columns = line.Trim().Split('\t');
 				// Lines with fewer than three tab-separated columns are skipped.
-				if(pair.Length > 2)
+				if(columns.Length > 2)
 				{
 					// Column 2 is stored first as the Russian text and column 1 second; quotes are
 					// removed and <br> becomes a newline.
-					l.Add( new Trans( pair[0].Trim().Replace("\"", string.Empty), new string[]{ pair[2].Trim().Replace("\"", string.Empty).Replace("<br>","\n"),
-						pair[1].Trim().Replace("\"", string.Empty).Replace("<br>","\n")} ));
+					l.Add( new Trans( columns[0].Trim().Replace("\"", string.Empty), new string[]{ columns[2].Trim().Replace("\"", string.Empty).Replace("<br>","\n"),
+						columns[1].Trim().Replace("\"", string.Empty).Replace("<br>","\n")} ));
 				}
 			}
 			

@@ -448,8 +448,8 @@ public class PlaneController : MonoBehaviour
 
         if (!_rotated)
         {
-            var rotation = transform.up;
-            if (rotation.y < 0)
+            var up = transform.up;
+            if (up.y < 0)
             {
                 transform.localScale = new Vector3(this.transform.localScale.x, -this.transform.localScale.y, this.transform.localScale.z);
                 _rotated = true;
@@ -457,9 +457,9 @@ public class PlaneController : MonoBehaviour
         }
         else if (_rotated)
         {
-            var rotation = transform.up;
+            var up = transform.up;
 
-            if (rotation.y > 0)
+            if (up.y > 0)
             {
                 this.transform.localScale = new Vector3(this.transform.localScale.x, -this.transform.localScale.y, this.transform.localScale.z);
                 _rotated = false;

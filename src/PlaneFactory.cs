@@ -84,9 +84,9 @@ public class PlaneFactory : MonoBehaviour
         // Planes whose IDs are missing from this update are hidden and returned to the pool.
         while (_busyPlanes.Keys.FirstOrDefault(x => data.FirstOrDefault(y => y.ID == x) == null) != null)
         {
-            var idx = _busyPlanes.Keys.First(x => data.FirstOrDefault(y => y.ID == x) == null);
-            _busyPlanes[idx].Hide();
-            _busyPlanes.Remove(idx);
+            var id = _busyPlanes.Keys.First(x => data.FirstOrDefault(y => y.ID == x) == null);
+            _busyPlanes[id].Hide();
+            _busyPlanes.Remove(id);
         }
 
         foreach (var planeData in data)

@@ -45,7 +45,7 @@ public class PlaneWeapon : MonoBehaviour {
         target = null;
         if (currentWeapon == null) return;
         if (currentWeapon.type == Constants.WeaponType.AutoRocketGun) {
-            float lastAngle = float.MaxValue;
+            float smallestAngle = float.MaxValue;
             foreach (PlaneController plane in FindObjectsOfType<PlaneController>()) {
                 if (plane == m_PlaneController) continue;
                 if (plane == null) continue;
@@ -60,10 +60,10 @@ public class PlaneWeapon : MonoBehaviour {
                 distY = plane.transform.position.y - transform.position.y;
                 var direction = transform.right;
                 // The angle is measured from the plane's right axis to the direction of each
-                // candidate; lastAngle keeps the smallest seen, and target that candidate.
+                // candidate; smallestAngle keeps the smallest seen, and target that candidate.
                 angle = Vector2.Angle(new Vector2(direction.x, transform.right.y), new Vector2(distX, distY));
-                if (Mathf.Abs(angle) < lastAngle) {
-                    lastAngle = Mathf.Abs(angle);
+                if (Mathf.Abs(angle) < smallestAngle) {
+                    smallestAngle = Mathf.Abs(angle);
                     target = plane.transform;
                 }
             }

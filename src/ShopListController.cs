@@ -43,19 +43,19 @@ public class ShopListController : MonoBehaviour
 			if(item.priceType == ShopItemDescription.PlanePartPriceType.NotSell)
 				continue;
 
-			GameObject gameObject = GameObject.Instantiate(Resources.Load("UI/ShopItem")) as GameObject;
-			gameObject.transform.SetParent(m_ScrollRect.content.transform);
-			gameObject.GetComponent<RectTransform> ().localScale = Vector3.one;
+			GameObject itemObject = GameObject.Instantiate(Resources.Load("UI/ShopItem")) as GameObject;
+			itemObject.transform.SetParent(m_ScrollRect.content.transform);
+			itemObject.GetComponent<RectTransform> ().localScale = Vector3.one;
 
-			gameObject.GetComponent<RectTransform> ().pivot = Vector2.zero;
-			gameObject.GetComponent<RectTransform> ().anchorMin = Vector2.zero;
-			gameObject.GetComponent<RectTransform> ().anchorMax = new Vector2 (1, 0);
+			itemObject.GetComponent<RectTransform> ().pivot = Vector2.zero;
+			itemObject.GetComponent<RectTransform> ().anchorMin = Vector2.zero;
+			itemObject.GetComponent<RectTransform> ().anchorMax = new Vector2 (1, 0);
 			// Rows are bottom-anchored, so the first item sits highest: with 3 items, index 0 goes
 			// at y=200.
-			gameObject.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, (itemsCount - index - 1) * itemHeight);
-			gameObject.GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, itemHeight);
+			itemObject.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (0, (itemsCount - index - 1) * itemHeight);
+			itemObject.GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, itemHeight);
 
-			gameObject.GetComponent<ShopItemController>().Init(this, item);
+			itemObject.GetComponent<ShopItemController>().Init(this, item);
 
 			index ++;
 		}

@@ -27,11 +27,11 @@ public class ShopMoneyListController : MonoBehaviour
 		for (int i = 0; i < items.Length; i++) 
 		{
 			Purchases.Purchase item = items[i];
-			GameObject gameObject = GameObject.Instantiate(Resources.Load("UI/ShopMoneyItem")) as GameObject;
-			gameObject.transform.SetParent(m_ScrollRect.content.transform);
-			gameObject.GetComponent<RectTransform> ().localScale = Vector3.one;
+			GameObject itemObject = GameObject.Instantiate(Resources.Load("UI/ShopMoneyItem")) as GameObject;
+			itemObject.transform.SetParent(m_ScrollRect.content.transform);
+			itemObject.GetComponent<RectTransform> ().localScale = Vector3.one;
 
-			gameObject.GetComponent<ShopMoneyItemController>().Init(this, item);
+			itemObject.GetComponent<ShopMoneyItemController>().Init(this, item);
 		}
 	}
 
