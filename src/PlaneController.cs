@@ -130,7 +130,7 @@ public class PlaneController : MonoBehaviour
             NameField.text = Nickname;
             NameField.GetComponent<Renderer>().sortingLayerID = body.GetComponent<Renderer>().sortingLayerID;
             NameField.GetComponent<Renderer>().sortingOrder = body.GetComponent<Renderer>().sortingOrder;
-            NameField.transform.parent = base.transform.parent;
+            NameField.transform.parent = transform.parent;
             NameField.gameObject.SetActive(true);
         }
         else

@@ -61,7 +61,7 @@ public class PlaneWeapon : MonoBehaviour {
                 var direction = transform.right;
                 // The angle is measured from the plane's right axis to the direction of each
                 // candidate; smallestAngle keeps the smallest seen, and target that candidate.
-                angle = Vector2.Angle(new Vector2(direction.x, transform.right.y), new Vector2(distX, distY));
+                angle = Vector2.Angle(new Vector2(direction.x, direction.y), new Vector2(distX, distY));
                 if (Mathf.Abs(angle) < smallestAngle) {
                     smallestAngle = Mathf.Abs(angle);
                     target = plane.transform;

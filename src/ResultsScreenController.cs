@@ -264,9 +264,7 @@ public class ResultsScreenController : IScreenController
 
 	private void SetProgress()
 	{
-		PlayerLevels.LevelInfo newLevel = PlayerLevels.GetLevel (m_CurrentExperience);
-
-		m_CurrentLevel = newLevel;
+		m_CurrentLevel = PlayerLevels.GetLevel (m_CurrentExperience);
 		m_PrevLevel = PlayerLevels.GetPrevLevel (m_CurrentExperience);
 		m_NextLevel = PlayerLevels.GetNextLevel (m_CurrentExperience);
 
