@@ -41,16 +41,30 @@ public class OnlineTests : GameTest
 		return new BaseResponseMessage { roomMessage = room };
 	}
 
-	/// <summary>A round against the server stand-in: connect, scoreboard, round end, the win paid.</summary>
-	[Fact]
-	public void OnlineRoundAgainstTheServerEndsInAWin()
+	/// <summary>Starts a server stand-in with rounds of that length, points the game at it and starts the game; stops both after.</summary>
+	void PlayAgainstServer(int roundSeconds, Action<GameServer> play)
 	{
-		var server = new GameServer(0, 6);
+		var server = new GameServer(0, roundSeconds);
 		server.Start();
 		try
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
 			Start(paced: true);
+			play(server);
+		}
+		finally
+		{
+			server.Stop();
+			Environment.SetEnvironmentVariable("GAME_SERVER", null);
+		}
+	}
+
+	/// <summary>A round against the server stand-in: connect, scoreboard, round end, the win paid.</summary>
+	[Fact]
+	public void OnlineRoundAgainstTheServerEndsInAWin()
+	{
+		PlayAgainstServer(6, server =>
+		{
 			string nick = Shown(Run("screen"), "MenuScreen/nickname");
 			string log = Run("tap MenuScreenController.ButtonPlayOnline", "wait 3");
 			Assert.Contains("OnAuthComplete: True", log);
@@ -71,24 +85,15 @@ public class OnlineTests : GameTest
 			Assert.Equal("5", Shown(menu, "roundResults/ratingResult"));
 			Assert.Equal("1/1", Shown(menu, "roundResults/winsResult"));
 			Assert.Equal("500", Shown(menu, "roundResults/coinsResult"));
-		}
-		finally
-		{
-			server.Stop();
-			Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		}
+		});
 	}
 
 	/// <summary>The server goes away mid-round: a failed send does not end the game, and the ping timeout leads back to the menu.</summary>
 	[Fact]
 	public void ServerLostMidRoundGoesBackToTheMenu()
 	{
-		var server = new GameServer(0, 60);
-		server.Start();
-		try
+		PlayAgainstServer(60, server =>
 		{
-			Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + server.Port);
-			Start(paced: true);
 			Assert.Contains("OnConnectedToRoom", Run("tap MenuScreenController.ButtonPlayOnline", "wait 3"));
 			server.Stop();
 			string log = "";
@@ -96,12 +101,7 @@ public class OnlineTests : GameTest
 			Assert.Contains("Send failed", log);
 			Assert.Contains("OnDisconnected", log);
 			Assert.Contains("screen: MenuScreenController", Run("screen"));
-		}
-		finally
-		{
-			server.Stop();
-			Environment.SetEnvironmentVariable("GAME_SERVER", null);
-		}
+		});
 	}
 
 	/// <summary>No server: the panel reads connecting, then connection lost, then the menu.</summary>
