@@ -123,9 +123,7 @@ public class MapController : MonoBehaviour
         if (GetCurrentMap() != null)
         {
             Gizmos.color = Color.yellow;
-            var bounds = GetCurrentMap().bounds;
-            var c = bounds.center;
-            Gizmos.DrawWireCube(new Vector3(c.x, GetCurrentMap().bounds.center.y, 0), new Vector3(GetCurrentMap().bounds.size.x, GetCurrentMap().bounds.size.y, 1));
+            Gizmos.DrawWireCube(new Vector3(GetCurrentMap().bounds.center.x, GetCurrentMap().bounds.center.y, 0), new Vector3(GetCurrentMap().bounds.size.x, GetCurrentMap().bounds.size.y, 1));
         }
     }
 }

@@ -26,8 +26,7 @@ public class NoMoneyWindow : MonoBehaviour
         {
             // The prefab must have a NoMoneyWindow component, or instance stays null and the
             // SetActive call in Show throws.
-            GameObject tempPopup = Instantiate(Resources.Load("UI/NoMoneyWindow") as GameObject);
-            instance = tempPopup.GetComponent<NoMoneyWindow>();
+            instance = Instantiate(Resources.Load("UI/NoMoneyWindow") as GameObject).GetComponent<NoMoneyWindow>();
         }
     }
 

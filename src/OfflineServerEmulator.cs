@@ -169,8 +169,7 @@ public class OfflineServerEmulator : MonoBehaviour {
 		}
 
 		for (int i = 0; i < _bullets.Count; i++) {
-			bool ok = MoveBullet(_bullets[i]);
-			if (!ok) {
+			if (!MoveBullet(_bullets[i])) {
 				// Step back after removal so the next bullet, now at index i, is not skipped.
 				_bullets.RemoveAt(i);
 				i--;

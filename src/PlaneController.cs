@@ -307,8 +307,7 @@ public class PlaneController : MonoBehaviour
         if (partControllersList.Count == 0) return;
 
         var idx = UnityEngine.Random.Range(0, partControllersList.Count);
-        var partCont = partControllersList[idx];
-        partCont.Hit(damage);
+        partControllersList[idx].Hit(damage);
     }
 
     void OnDestroy()

@@ -231,7 +231,7 @@ public class ResultsScreenController : IScreenController
 		{
 			// Fills in 50 frames; the last step sets the exact total so float rounding leaves no
 			// gap.
-			m_CurrentExperience = startExpa + (long)((float)i / (float)steps * m_KillExperience);
+			m_CurrentExperience = startExpa + (long)((float)i / steps * m_KillExperience);
 			SetProgress();
 			yield return null;
 		}
@@ -253,7 +253,7 @@ public class ResultsScreenController : IScreenController
 		
 		for (int i = 0; i < steps; i++) 
 		{
-			m_CurrentExperience = startExpa + (long)((float)i / (float)steps * m_MissionExperience);
+			m_CurrentExperience = startExpa + (long)((float)i / steps * m_MissionExperience);
 			SetProgress();
 			yield return null;
 		}
