@@ -158,11 +158,11 @@ public class DailyBonusController : MonoBehaviour
     private int GetNextBonusDay()
     {
         int timeNow = GetCurrentTime();
-        int time = PlayerPrefs.GetInt(PREFS_KEY, 0);
+        int lastTime = PlayerPrefs.GetInt(PREFS_KEY, 0);
         int firstTime = PlayerPrefs.GetInt(PREFS_KEY_FIRST, 0);
 
         // Before the first claim, day 1 is shown as next.
-        if (time == 0) return 1;
+        if (lastTime == 0) return 1;
 
         // Counts whole days since the streak's start plus one, e.g. 30 hours after the start gives
         // 1 + 1 = 2.
@@ -172,9 +172,9 @@ public class DailyBonusController : MonoBehaviour
     public int GetTimeToNext()
     {
         int timeNow = GetCurrentTime();
-        int time = PlayerPrefs.GetInt(PREFS_KEY, 0);
-        if (time == 0) return 0;
-        return time + DAY_TIME - timeNow;
+        int lastTime = PlayerPrefs.GetInt(PREFS_KEY, 0);
+        if (lastTime == 0) return 0;
+        return lastTime + DAY_TIME - timeNow;
     }
 
     /// <summary>
@@ -184,15 +184,15 @@ public class DailyBonusController : MonoBehaviour
     public int GetCurrentBonusDay(bool reset = true)
     {
         int timeNow = GetCurrentTime();
-        int time = PlayerPrefs.GetInt(PREFS_KEY, 0);
+        int lastTime = PlayerPrefs.GetInt(PREFS_KEY, 0);
         int firstTime = PlayerPrefs.GetInt(PREFS_KEY_FIRST, 0);
 
-        if (time == 0) return 0;
-        if (timeNow - time > DAY_TIME)
+        if (lastTime == 0) return 0;
+        if (timeNow - lastTime > DAY_TIME)
         {
             // Two days or more without a claim break the streak. The reset is skipped when reset
             // is false, so periodic checks never clear the saved state.
-            if (timeNow - time >= DAY_TIME * 2)
+            if (timeNow - lastTime >= DAY_TIME * 2)
             {
                 if (reset)
                 {

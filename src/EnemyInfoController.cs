@@ -27,12 +27,12 @@ public class EnemyInfoController : MonoBehaviour
 
         // Seconds are shown as mm:ss, so 125 becomes "02:05". From 100 minutes up, the minutes
         // take three digits.
-        var answer = string.Format("{0:D2}:{1:D2}", 
+        var timeText = string.Format("{0:D2}:{1:D2}", 
             time / 60, 
             time % 60);
         
         // The localized text is expected to hold a {0} slot for the time.
-        countdown.text = String.Format(Localizator.s("enemy_countdown"), answer);
+        countdown.text = String.Format(Localizator.s("enemy_countdown"), timeText);
     }
 
     public void SetUserData(string username, string rating, string wins)

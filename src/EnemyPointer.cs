@@ -37,33 +37,33 @@ public class EnemyPointer : MonoBehaviour {
                 m_Image.enabled = true;
                 Vector3 playerPos = GameController.instance.PlayerControl.transform.position;
                 Vector3 targetPos = target.transform.position - playerPos;
-                float dm = targetPos.magnitude;
+                float distance = targetPos.magnitude;
                 float newX = 0f, newY = 0f;
                 if (targetPos.x > 0f) {
                     if (targetPos.y != 0f) {
                         // The distance to the camera edge along the player-to-target ray is the
-                        // edge gap scaled by dm/x. With an edge 8 to the right and the target at
-                        // (4,3), dm is 5, giving 8·5/4 = 10.
-                        newX = (cameraRect.xMax - playerPos.x) * dm / targetPos.x;
+                        // edge gap scaled by distance/x. With an edge 8 to the right and the
+                        // target at (4,3), distance is 5, giving 8·5/4 = 10.
+                        newX = (cameraRect.xMax - playerPos.x) * distance / targetPos.x;
                     } else {
                         newX = cameraRect.xMax - playerPos.x;
                     }
                 } else if (targetPos.x < 0f) {
                     if (targetPos.y != 0f) {
-                        newX = (cameraRect.xMin - playerPos.x) * dm / targetPos.x;
+                        newX = (cameraRect.xMin - playerPos.x) * distance / targetPos.x;
                     } else {
                         newX = playerPos.x - cameraRect.xMin;
                     }
                 }
                 if (targetPos.y > 0f) {
                     if (targetPos.x != 0f) {
-                        newY = (cameraRect.yMax - playerPos.y) * dm / targetPos.y;
+                        newY = (cameraRect.yMax - playerPos.y) * distance / targetPos.y;
                     } else {
                         newY = cameraRect.yMax - playerPos.y;
                     }
                 } else if (targetPos.y < 0f) {
                     if (targetPos.x != 0f) {
-                        newY = (cameraRect.yMin - playerPos.y) * dm / targetPos.y;
+                        newY = (cameraRect.yMin - playerPos.y) * distance / targetPos.y;
                     } else {
                         newY = playerPos.y - cameraRect.yMin;
                     }

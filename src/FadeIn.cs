@@ -5,7 +5,7 @@ public class FadeIn : MonoBehaviour {
 
 	public float from = 0;
 	public float to = 0.5f;
-	float val = 0;
+	float alpha = 0;
 	Image image;
 
 	/// <summary>
@@ -14,15 +14,15 @@ public class FadeIn : MonoBehaviour {
 	void OnEnable(){
 		image = GetComponent<Image>();
 		image.color = new Color (image.color.r, image.color.g, image.color.b, from);
-		val = from;
+		alpha = from;
 	}
 
 	void Update () {
 		// Eases alpha a tenth of the way toward to each frame; the test compares the fixed
 		// endpoints, so it keeps running after the alpha arrives.
 		if(Mathf.Abs ( from - to) > 0.02f){
-			val += (to - val) / 10f;
-			image.color = new Color (image.color.r, image.color.g, image.color.b, val);
+			alpha += (to - alpha) / 10f;
+			image.color = new Color (image.color.r, image.color.g, image.color.b, alpha);
 		}
 	}
 }

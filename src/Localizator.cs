@@ -33,11 +33,11 @@ public static class Localizator
 		return Application.systemLanguage;
 	}
 	
-	public static string s( string s )
+	public static string s( string key )
 	{
 		for( int i = 0; i < translations.Length; ++i )
 		{
-			if( translations[i].code == s )
+			if( translations[i].code == key )
 			{
 				// Russian system language uses val[0]; every other language uses val[1].
 				if( GetLanguage( ) == SystemLanguage.Russian )
@@ -49,12 +49,12 @@ public static class Localizator
 		}
 		// Each missing key is warned about once and stored for LogErrors; the key itself is
 		// returned.
-		if( !keys.Contains( s ) )
+		if( !keys.Contains( key ) )
 		{
-			keys.Add( s );
-			Debug.LogWarning("MISSING TRANSLATION: " + s);
+			keys.Add( key );
+			Debug.LogWarning("MISSING TRANSLATION: " + key);
 		}
-		return s;
+		return key;
 	}
 
 	public static void LogErrors( )
@@ -70,11 +70,11 @@ public static class Localizator
 
 		if(txt != null)
 		{
-			List<Trans> l = new List<Trans>();
+			List<Trans> merged = new List<Trans>();
 			
 			if( translations != null )
 			{
-				l.AddRange( translations );
+				merged.AddRange( translations );
 			}
 
 			string[] lines = txt.text.Split('\n');
@@ -87,12 +87,12 @@ public static class Localizator
 				{
 					// Column 2 is stored first as the Russian text and column 1 second; quotes are
 					// removed and <br> becomes a newline.
-					l.Add( new Trans( columns[0].Trim().Replace("\"", string.Empty), new string[]{ columns[2].Trim().Replace("\"", string.Empty).Replace("<br>","\n"),
+					merged.Add( new Trans( columns[0].Trim().Replace("\"", string.Empty), new string[]{ columns[2].Trim().Replace("\"", string.Empty).Replace("<br>","\n"),
 						columns[1].Trim().Replace("\"", string.Empty).Replace("<br>","\n")} ));
 				}
 			}
 			
-			translations = l.ToArray();
+			translations = merged.ToArray();
 		}
 
 	}

@@ -10,7 +10,7 @@ public class PlanePartController : MonoBehaviour
     private Transform m_ParentTransform;
 	private PlaneController m_PlaneController;
     private SpriteRenderer m_SpriteRenderer;
-    private float m_Health;
+    private float m_PlaneHealth;
     private Vector3 _startPosition;
 
 	public float partHealth { get; private set; }
@@ -54,7 +54,7 @@ public class PlanePartController : MonoBehaviour
         GetComponent<PlanePartFalling>().Reset();
         if (m_PlaneController == null) m_PlaneController = transform.parent.GetComponentInParent<PlaneController>();
 
-        m_Health = m_PlaneController.health;
+        m_PlaneHealth = m_PlaneController.health;
 
         // Six parts each get a sixth: plane health 120 gives each part 20.
         SetPartHealth(m_PlaneController.health / 6);
@@ -128,9 +128,9 @@ public class PlanePartController : MonoBehaviour
     {
         if (PauseScreenController.isPaused) return;
 
-		if (m_PlaneController != null && m_Health != m_PlaneController.health)
+		if (m_PlaneController != null && m_PlaneHealth != m_PlaneController.health)
         {
-            m_Health = m_PlaneController.health;
+            m_PlaneHealth = m_PlaneController.health;
             SetDamage();
         }
     }
@@ -139,20 +139,20 @@ public class PlanePartController : MonoBehaviour
     {
 		// Health ratio picks a sprite: with 4 sprites and 40% health, index round(0.6*3) = 2; full
 		// health uses sprite 0.
-		float val = (m_PlaneController.health / m_PlaneController.planeBuilder.health);
+		float healthRatio = (m_PlaneController.health / m_PlaneController.planeBuilder.health);
 
-        if (val < 0)
+        if (healthRatio < 0)
         {
-            val = 0;
+            healthRatio = 0;
         }
-        else if (val > 1) 
+        else if (healthRatio > 1) 
         {
-            val = 1;
+            healthRatio = 1;
         }
             
         if (m_PartInfo != null && m_PartInfo.sprites.Length > 0)
         {
-            m_SpriteRenderer.sprite = m_PartInfo.sprites[Mathf.RoundToInt((1-val) * (m_PartInfo.sprites.Length -1))];
+            m_SpriteRenderer.sprite = m_PartInfo.sprites[Mathf.RoundToInt((1-healthRatio) * (m_PartInfo.sprites.Length -1))];
         }
     }
 

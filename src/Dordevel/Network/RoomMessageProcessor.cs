@@ -20,8 +20,8 @@ namespace Dordevel.Network {
 			switch (roomMessage.type) {
 				
 				case RoomResponseMessage.Type.connected:
-					RoomConnectedResponseMessage roomReadyMessage = (RoomConnectedResponseMessage) message.GetWrappedMessage();
-					mGameMessageHandler.OnConnectedToRoom(roomReadyMessage.players);
+					RoomConnectedResponseMessage roomConnectedMessage = (RoomConnectedResponseMessage) message.GetWrappedMessage();
+					mGameMessageHandler.OnConnectedToRoom(roomConnectedMessage.players);
 					break;
 
 				// Closing carries no data, so the payload is not unwrapped.
