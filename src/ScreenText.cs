@@ -55,7 +55,7 @@ public class ScreenText : MonoBehaviour
         texts.ForEach(child => Destroy(child.gameObject));
         texts.Clear();
         GameObject textObject = Instantiate(Resources.Load<GameObject>("UI/ScreenText"));
-        textObject.gameObject.SetActive(false);
+        textObject.SetActive(false);
         textObject.transform.SetParent(GameScreenController.instance.screenTexts.transform);
         texts.Add(textObject.GetComponent<ScreenText>());
     }
